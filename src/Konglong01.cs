@@ -1,0 +1,58 @@
+using UnityEngine;
+
+/// <summary>
+/// 小恐龙类
+/// </summary>
+public class Konglong01 : TargetBase
+{
+    public static Konglong01 Instance;
+
+    // Use this for initialization
+    public override void Awake()
+    {
+        base.Awake();
+        Instance = this;
+    }
+    // Use this for initialization
+    public override void Start()
+    {
+        base.Start();
+    }
+
+    // Update is called once per frame
+    public override void Update()
+    {
+        base.Update();
+        if (isPlay)
+        {
+            // Counts down in seconds; e.g. timer 3 at 60 fps lasts about 180 frames.
+            time -= Time.deltaTime;
+            if (time <= 0)
+            {
+                isPlay = false;
+                animator.Play(idleAnimationName);
+                if (lights)
+                {
+                    lights.SetActive(false);
+                }
+                // Reset to the full timer rather than added to, so any overshoot below zero is
+                // dropped.
+                time = timer;
+            }
+        }
+    }
+    public override void PlayAnimation()
+    {
+        base.PlayAnimation();
+        // isTimer gates both the clip and the countdown; lights turn on either way.
+        if (isTimer)
+        {
+            animator.Play(needPlayAnimationName);
+            isPlay = true;
+        }
+        if (lights)
+        {
+            lights.SetActive(true);
+        }
+    }
+}

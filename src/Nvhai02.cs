@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 女孩2类
+/// </summary>
+public class Nvhai02 : TargetBase
+{
+    public static Nvhai02 Instance;
+    public List<ParticleSystem> parList;
+    // Use this for initialization
+    public override void Awake()
+    {
+        base.Awake();
+        Instance = this;
+    }
+    // Use this for initialization
+    public override void Start()
+    {
+        base.Start();
+    }
+
+    // Update is called once per frame
+    public override void Update()
+    {
+        base.Update();
+        // Returns to idle after one full pass of the clip (normalizedTime 1.0); IsName keeps the
+        // idle loop from re-firing this.
+        if (stateInfo.normalizedTime >= 1f && stateInfo.IsName(needPlayAnimationName))
+        {
+            animator.Play(idleAnimationName);
+        }
+    }
+    public override void PlayAnimation()
+    {
+        base.PlayAnimation();
+        animator.Play(needPlayAnimationName);
+        for (int i = 0; i < parList.Count; i++)
+        {
+            parList[i].Play();
+        }
+        // hideObject is only read when isHide is set, so it may be unassigned otherwise.
+        if (isHide)
+        {
+            hideObject.SetActive(false);
+        }
+    }
+}

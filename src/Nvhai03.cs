@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 女孩3类
+/// </summary>
+public class Nvhai03 : TargetBase
+{
+    public static Nvhai03 Instance;
+    public List<ParticleSystem> parList;
+    // Use this for initialization
+    public override void Awake()
+    {
+        base.Awake();
+        Instance = this;
+    }
+    // Use this for initialization
+    public override void Start()
+    {
+        base.Start();
+    }
+
+    // Update is called once per frame
+    public override void Update()
+    {
+        base.Update();
+        // Returns to idle after one full pass of the clip (normalizedTime 1.0); IsName keeps the
+        // idle loop from re-firing this.
+        if (stateInfo.normalizedTime >= 1f && stateInfo.IsName(needPlayAnimationName))
+        {
+            animator.Play(idleAnimationName);
+            // Re-shown only under isHide, matching the hide step in PlayAnimation, so hideObject
+            // may stay unassigned when isHide is off.
+            if (isHide)
+            {
+                hideObject.SetActive(true);
+            }
+
+            if (lights)
+            {
+                lights.SetActive(false);
+            }
+        }
+    }
+    public override void PlayAnimation()
+    {
+        base.PlayAnimation();
+        animator.Play(needPlayAnimationName);
+        for (int i = 0; i < parList.Count; i++)
+        {
+            parList[i].Play();
+        }
+        if (isHide)
+        {
+            hideObject.SetActive(false);
+        }
+        if (lights)
+        {
+            lights.SetActive(true);
+        }
+    }
+}

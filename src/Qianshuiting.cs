@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 潜水艇类
+/// </summary>
+public class Qianshuiting : TargetBase
+{
+    public static Qianshuiting Instance;
+    public List<ParticleSystem> parList;
+    // Use this for initialization
+    public override void Awake()
+    {
+        base.Awake();
+        Instance = this;
+    }
+    // Use this for initialization
+    public override void Start()
+    {
+        base.Start();
+    }
+
+    // Update is called once per frame
+    public override void Update()
+    {
+        base.Update();
+        // Returns to idle after one full pass of the clip (normalizedTime 1.0); IsName keeps the
+        // idle loop from re-firing this.
+        if (stateInfo.normalizedTime >= 1f && stateInfo.IsName(needPlayAnimationName))
+        {
+            animator.Play(idleAnimationName);
+            hideObject.SetActive(true);
+            if (lights)
+            {
+                lights.SetActive(false);
+            }
+        }
+    }
+    public override void PlayAnimation()
+    {
+        // The clip is not started here; the idle reset needs a state named needPlayAnimationName
+        // to be entered.
+        base.PlayAnimation();
+        for (int i = 0; i < parList.Count; i++)
+        {
+            parList[i].Play();
+        }
+        if (isHide)
+        {
+            hideObject.SetActive(false);
+        }
+        if (lights)
+        {
+            lights.SetActive(true);
+        }
+    }
+}

@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 汽车4类
+/// </summary>
+public class Qiche04 : TargetBase
+{
+    public static Qiche04 Instance;
+    public List<ParticleSystem> parList;
+    // Use this for initialization
+    public override void Awake()
+    {
+        base.Awake();
+        Instance = this;
+    }
+    // Use this for initialization
+    public override void Start()
+    {
+        base.Start();
+    }
+
+    // Update is called once per frame
+    public override void Update()
+    {
+        base.Update();
+        // Returns to idle after one full pass of the clip (normalizedTime 1.0); IsName keeps the
+        // idle loop from re-firing this.
+        if (stateInfo.normalizedTime >= 1f && stateInfo.IsName(needPlayAnimationName))
+        {
+            animator.Play(idleAnimationName);
+            if (isHide)
+            {
+                hideObject.SetActive(true);
+            }
+            if (lights)
+            {
+                lights.SetActive(false);
+            }
+            // Rotators stop at idle and restart on play; isRoate is not checked here, so roateList
+            // must always be assigned.
+            for (int i = 0; i < roateList.Count; i++)
+            {
+                roateList[i].enabled = false;
+            }
+        }
+    }
+    public override void PlayAnimation()
+    {
+        // The clip is not started here; the idle reset needs a state named needPlayAnimationName
+        // to be entered.
+        base.PlayAnimation();
+        for (int i = 0; i < roateList.Count; i++)
+        {
+            roateList[i].enabled = true;
+        }
+        for (int i = 0; i < parList.Count; i++)
+        {
+            parList[i].Play();
+        }
+        if (isHide)
+        {
+            hideObject.SetActive(false);
+        }
+        if (lights)
+        {
+            lights.SetActive(true);
+        }
+    }
+}

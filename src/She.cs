@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 蛇类
+/// </summary>
+public class She : TargetBase
+{
+    public static She Instance;
+    public List<ParticleSystem> parList;
+    // Use this for initialization
+    public override void Awake()
+    {
+        base.Awake();
+        Instance = this;
+    }
+    // Use this for initialization
+    public override void Start()
+    {
+        base.Start();
+    }
+
+    // Update is called once per frame
+    public override void Update()
+    {
+        base.Update();
+        // Returns to idle after one full pass of the clip (normalizedTime 1.0); IsName keeps the
+        // idle loop from re-firing this.
+        if (stateInfo.normalizedTime >= 1f && stateInfo.IsName(needPlayAnimationName))
+        {
+            animator.Play(idleAnimationName);
+            // Runs even when isHide is off, so hideObject must always be assigned.
+            hideObject.SetActive(true);
+        }
+    }
+    public override void PlayAnimation()
+    {
+        base.PlayAnimation();
+        animator.Play(needPlayAnimationName);
+        for (int i = 0; i < parList.Count; i++)
+        {
+            parList[i].Play();
+        }
+        if (isHide)
+        {
+            hideObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using UnityEngine;
+/// <summary>
+/// 小羊动画处理
+/// </summary>
+public class Xiaoyang : TargetBase
+{
+    public static Xiaoyang Instance;
+
+	public override void Awake ()
+    {
+        base.Awake();
+        Instance = this;
+	}
+
+    public override void Start ()
+    {
+        base.Start();
+	}
+
+    public override void Update ()
+    {
+        base.Update();
+        if (isPlay)
+        {
+            time -= Time.deltaTime;
+            if (time <= 0)
+            {
+                isPlay = false;
+                animator.Play(idleAnimationName);
+                if (lights)
+                {
+                    lights.SetActive(false);
+                }
+                time = timer;
+            }
+        }
+	}
+    public override void PlayAnimation()
+    {
+        base.PlayAnimation();
+        if (isTimer)
+        {
+            animator.Play(needPlayAnimationName);
+            isPlay = true;
+        }
+        if (lights)
+        {
+            lights.SetActive(true);
+        }
+    }
+}
