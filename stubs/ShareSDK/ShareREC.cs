@@ -1,0 +1,38 @@
+// Stand-in for the ShareREC screen recorder (cn.sharerec): StartRecorder marks the game time and
+// StopRecorder writes a small clip file (*.mp4) of that length into the recorder's video folder.
+using System;
+using System.Collections;
+using System.IO;
+using UnityEngine.StandIn;
+
+namespace cn.sharerec
+{
+    public delegate void OnReturnFromShareHandler();
+
+    public class ShareREC
+    {
+        public static OnReturnFromShareHandler OnReturnFromShareHandler;
+        /// <summary>The folder the recorder saves into: its cache folder under the app's package.</summary>
+        public static Func<string> VideoFolder = () => Path.Combine(UnityEngine.Application.persistentDataPath, "videoes");
+        public static readonly Hashtable CustomAttrs = new Hashtable();
+        public static string Text { get; private set; }
+        static float startTime = -1;
+
+        public static void StartRecorder() { startTime = Engine.Time; }
+
+        public static void StopRecorder()
+        {
+            if (startTime < 0) return;
+            string folder = VideoFolder();
+            Directory.CreateDirectory(folder);
+            float length = Engine.Time - startTime;
+            startTime = -1;
+            string file = Path.Combine(folder, "rec" + DateTime.Now.Ticks + ".mp4");
+            File.WriteAllText(file, "clip duration=" + length.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        public static void SetText(string text) { Text = text; }
+        public static void AddCustomAttr(string key, string value) { CustomAttrs[key] = value; }
+        public static void ShowShare() { OnReturnFromShareHandler?.Invoke(); }
+    }
+}

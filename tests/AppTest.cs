@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using Host;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A fresh run of the app for each test, with its own persistentDataPath, driven by the host's commands.</summary>
+public abstract class AppTest : IDisposable
+{
+    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
+    Session session;
+
+    protected Session App { get { return session ??= new Session(DataPath); } }
+
+    /// <summary>Runs host commands, one a line, and returns what they printed.</summary>
+    protected string Do(params string[] lines)
+    {
+        string output = "";
+        foreach (string line in lines) output += App.Do(line);
+        return output;
+    }
+
+    protected string Show() { return App.Show(); }
+
+    public virtual void Dispose()
+    {
+        if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+    }
+}
