@@ -28,9 +28,13 @@ namespace Host
                 welneNia.AddComponent<cn.sharesdk.unity3d.ShareSDK>();
                 welneNia.AddComponent<WelneNia>();
             }
+            // The UI is drawn by an orthographic camera one UI unit a pixel; the 3D world is elsewhere.
             GameObject camera = Node(null, "UICamera");
-            UICamera.currentCamera = camera.AddComponent<Camera>();
-            camera.GetComponent<Camera>().orthographic = true;
+            camera.transform.position = new Vector3(0, 0, -10);
+            Camera ui = camera.AddComponent<Camera>();
+            ui.orthographic = true;
+            ui.orthographicSize = UnityEngine.Screen.height / 2;
+            UICamera.currentCamera = ui;
             camera.AddComponent<UICamera>();
             return Node(null, "UI Root").transform;
         }
@@ -100,6 +104,7 @@ namespace Host
                 "BtnBack:Button=返回", "InputFeedback:Input", "BtnSend:Button=发送"));
             screens.Add(Web(Screen<IntegralExchangeGroup>(root, UIViewType.IntegralExchangeGroup, false, "BtnBack:Button=返回")));
             screens.Add(Web(Screen<RechargeGroup>(root, UIViewType.RechargeGroup, false, "BtnBack:Button=返回")));
+            root.Find("ErrorGroup").SetAsLastSibling();
         }
 
         static readonly string[] PagerSpecs =

@@ -18,6 +18,9 @@ namespace Host
     public sealed class Session
     {
         static bool registered;
+
+        /// <summary>The backend stand-in, started with the first session of the process.</summary>
+        public static StandInServer.BackendServer Server { get; private set; }
         int openedUrls;
         int shares;
 
@@ -28,6 +31,8 @@ namespace Host
             ResetStatics(typeof(HTTPStart).Assembly);
             Application.OpenedUrls.Clear();
             cn.sharesdk.unity3d.ShareSDK.Shares.Clear();
+            Server ??= StandInServer.BackendServer.Start();
+            cn.sharerec.ShareREC.VideoFolder = () => UIViewManger.SavePath;
             if (!registered)
             {
                 LoginScene.Register();
@@ -39,6 +44,9 @@ namespace Host
         }
 
         public bool Quit { get { return Engine.QuitRequested; } }
+
+        /// <summary>Runs the frames of the given seconds of game time.</summary>
+        public void Wait(float seconds) { Engine.Run(seconds); }
 
         /// <summary>The app's static fields start as a new process has them.</summary>
         static void ResetStatics(Assembly app)
@@ -81,6 +89,28 @@ namespace Host
                     if (words.Length < 2 || words[1] != "escape") return "usage: key escape\n";
                     Input.PressKey(KeyCode.Escape);
                     Engine.Step();
+                    break;
+                case "target":
+                    if (words.Length < 2) return "usage: target PAGEID\n";
+                    if (!EasyAR.ImageTargetBaseBehaviour.See(words[1])) output.AppendLine("no page " + words[1] + " is tracked here");
+                    Engine.Step();
+                    break;
+                case "lost":
+                    EasyAR.ImageTargetBaseBehaviour.LoseAll();
+                    Engine.Step();
+                    break;
+                case "qr":
+                    if (!EasyAR.QRCodeScannerBehaviour.See(line.Trim().Substring(2).Trim())) output.AppendLine("nothing here scans QR codes");
+                    Engine.Step();
+                    break;
+                case "camera":
+                    output.Append(Camera(line.Trim().Substring(6).Trim()));
+                    break;
+                case "tap":
+                case "drag":
+                    if (words.Length < 3 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float a)
+                        || !float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float b)) return "usage: " + words[0] + " X Y\n";
+                    output.Append(words[0] == "tap" ? Tap(a, b) : Drag(a, b));
                     break;
                 case "scene":
                     output.AppendLine("scene " + Engine.ActiveSceneName);
@@ -127,6 +157,75 @@ namespace Host
             go.SendMessage("OnClick");
             Engine.Step();
             return "";
+        }
+
+        /// <summary>The camera image, a PNG: what ReadPixels reads from the screen.</summary>
+        static string Camera(string file)
+        {
+            if (!File.Exists(file)) return "no such file: " + file + "\n";
+            Texture2D image = new Texture2D(2, 2);
+            if (!image.LoadImage(File.ReadAllBytes(file))) return "not a PNG: " + file + "\n";
+            Engine.ScreenImage = image;
+            return "";
+        }
+
+        /// <summary>The topmost active UI object with a collider under a screen point: what NGUI sends touches to.</summary>
+        static GameObject TouchedObject(Vector3 point)
+        {
+            UnityEngine.Camera ui = UICamera.currentCamera;
+            if (ui == null) return null;
+            GameObject top = null;
+            foreach (RaycastHit hit in Physics.RaycastAll(ui.ScreenPointToRay(point), 1000f))
+            {
+                GameObject go = hit.collider.gameObject;
+                if (go.GetComponent<UIEventListener>() != null || go.GetComponent<UIButton>() != null) top = go;
+            }
+            return top;
+        }
+
+        static Vector3 lastPoint = new Vector3(360, 640, 0);
+
+        string Tap(float x, float y)
+        {
+            lastPoint = new Vector3(x, y, 0);
+            Input.mousePosition = lastPoint;
+            GameObject go = TouchedObject(lastPoint);
+            Input.SetMouseButton(true);
+            go?.SendMessage("OnPress", true);
+            Engine.Step();
+            Input.SetMouseButton(false);
+            go?.SendMessage("OnPress", false);
+            go?.SendMessage("OnClick");
+            Engine.Step();
+            return go == null ? "nothing to touch there\n" : "";
+        }
+
+        /// <summary>A finger pressed where it last touched, moved by (dx, dy) pixels over a third of a second, and lifted.</summary>
+        string Drag(float dx, float dy)
+        {
+            const int steps = 10;
+            Input.mousePosition = lastPoint;
+            GameObject go = TouchedObject(lastPoint);
+            Input.SetMouseButton(true);
+            go?.SendMessage("OnPress", true);
+            go?.SendMessage("OnDragStart");
+            Engine.Step();
+            for (int i = 0; i < steps; i++)
+            {
+                Vector2 delta = new Vector2(dx / steps, dy / steps);
+                lastPoint += (Vector3)delta;
+                Input.mousePosition = lastPoint;
+                Input.SetMouseButton(true);
+                Input.SetAxis("Mouse X", delta.x * 0.1f);
+                Input.SetAxis("Mouse Y", delta.y * 0.1f);
+                go?.SendMessage("OnDrag", delta);
+                Engine.Step();
+            }
+            Input.SetMouseButton(false);
+            go?.SendMessage("OnDragEnd");
+            go?.SendMessage("OnPress", false);
+            Engine.Step();
+            return go == null ? "nothing to touch there\n" : "";
         }
 
         string Type(string path, string text)

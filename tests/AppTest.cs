@@ -11,7 +11,20 @@ public abstract class AppTest : IDisposable
     protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
     Session session;
 
-    protected Session App { get { return session ??= new Session(DataPath); } }
+    protected Session App
+    {
+        get
+        {
+            if (session == null)
+            {
+                StandInServer.BackendServer.Start().Reset();
+                session = new Session(DataPath);
+            }
+            return session;
+        }
+    }
+
+    protected static StandInServer.BackendServer Server { get { return Session.Server; } }
 
     /// <summary>Runs host commands, one a line, and returns what they printed.</summary>
     protected string Do(params string[] lines)
