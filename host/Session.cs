@@ -36,6 +36,9 @@ namespace Host
             if (!registered)
             {
                 LoginScene.Register();
+                ScanScene.Register();
+                ARScenes.Register();
+                OtherScenes.Register();
                 registered = true;
             }
             Engine.Reset();

@@ -136,7 +136,7 @@ public class HTTPStart : MonoBehaviour
         WWWForm form = new WWWForm();
 
         form.AddField("phonenumber", mPhoneNum);
-        form.AddField("password", PlayerPrefs.GetString("password"));
+        form.AddField("password", mPassword);
         form.AddField("imei", SystemInfo.deviceUniqueIdentifier);
         WWW www = new WWW(Localization.Get("wwwRegister"),form);
 
@@ -616,6 +616,7 @@ public class HTTPStart : MonoBehaviour
 
         form.AddField("username",PlayerPrefs.GetString("username"));
         form.AddField("intruduce", mIntruduce);
+        form.AddField("usertype", ServerData.AccountType);
         if (mType == 1)
         {
             form.AddField("shareimagename", mName);
@@ -628,7 +629,6 @@ public class HTTPStart : MonoBehaviour
             form.AddBinaryData("sharevideodata",mData);
             wwwUpLoad = new WWW(Localization.Get("wwwsharevideo"),form);
         }
-        form.AddField("usertype", ServerData.AccountType);
         yield return wwwUpLoad;
         if (wwwUpLoad.error != null)
         {

@@ -130,6 +130,29 @@ namespace EasyAR
 
     public class ImageTargetBehaviour : ImageTargetBaseBehaviour { }
 
+    /// <summary>Reads QR codes in the camera image: raises TextDecoded with the text of a code it sees.</summary>
+    public class QRCodeScannerBehaviour : MonoBehaviour
+    {
+        public event Action<string> TextDecoded;
+
+        /// <summary>The camera sees a QR code: each active scanner decodes it. False when none is scanning.</summary>
+        public static bool See(string text)
+        {
+            bool seen = false;
+            foreach (GameObject go in Engine.AllSceneObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (QRCodeScannerBehaviour scanner in go.GetComponents<QRCodeScannerBehaviour>())
+                {
+                    if (!scanner.enabled) continue;
+                    seen = true;
+                    scanner.TextDecoded?.Invoke(text);
+                }
+            }
+            return seen;
+        }
+    }
+
     public class VideoPlayer
     {
         public enum VideoType { Normal, TransparentSideBySide, TransparentTopAndBottom, Common }

@@ -116,6 +116,21 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             float best = float.PositiveInfinity;
+            foreach (RaycastHit hit in RaycastAll(ray, maxDistance))
+            {
+                if (hit.distance < best)
+                {
+                    best = hit.distance;
+                    hitInfo = hit;
+                }
+            }
+            return best < float.PositiveInfinity;
+        }
+
+        /// <summary>Every hit of the ray, in scene order.</summary>
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
             foreach (GameObject go in Engine.AllSceneObjects())
             {
                 if (!go.activeInHierarchy) continue;
@@ -128,14 +143,10 @@ namespace UnityEngine
                     if (!Slab(o, d, box.center - box.size * 0.5f, box.center + box.size * 0.5f, out float tl)) continue;
                     Vector3 point = t.TransformPoint(o + d * tl);
                     float dist = Vector3.Distance(ray.origin, point);
-                    if (dist <= maxDistance && dist < best)
-                    {
-                        best = dist;
-                        hitInfo = new RaycastHit { collider = box, point = point, distance = dist };
-                    }
+                    if (dist <= maxDistance) hits.Add(new RaycastHit { collider = box, point = point, distance = dist });
                 }
             }
-            return best < float.PositiveInfinity;
+            return hits.ToArray();
         }
 
         static bool Slab(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float tNear)
