@@ -72,9 +72,6 @@ namespace Host
             screens.Add(Screen<UserAgreementGroup>(root, UIViewType.UserAgreementGroup, false,
                 "BtnBack:Button=返回", "Content:Label=用户协议：请在家长陪同下使用本应用。"));
             screens.Add(Web(Screen<RetrievePasswordGroup>(root, UIViewType.RetrievePasswordGroup, false, "BtnBack:Button=返回")));
-            screens.Add(Screen<MainGroup>(root, UIViewType.MainGroup, false,
-                "BtnUserCenter:Button=会员中心", "BtnHelp:Button=帮助", "BtnScan:Button=扫一扫", "BtnStart:Button=开始涂色",
-                "BtnStart (1):Button=趣味涂色", "BtnAnimation:Button=动画", "BtnLookSample:Button=看样例", "BtnHowToPaly:Button=玩法"));
             screens.Add(Pages(Screen<HelpGroup>(root, UIViewType.HelpGroup, false, PagerSpecs), "帮助"));
             screens.Add(Pages(Screen<HowPlayGroup>(root, UIViewType.HowPlayGroup, false, PagerSpecs), "玩法"));
             screens.Add(Web(Screen<OpenMessageGroup>(root, UIViewType.OpenMessageGroup, false, "BtnBack:Button,Label")));
@@ -85,6 +82,11 @@ namespace Host
                 "Grid/BtnMyTask:Button=我的任务", "Grid/BtnMyMessage:Button=我的消息", "Grid/BtnService:Button=服务中心",
                 "Grid/BtnAboutUs:Button=关于我们", "Grid/BtnInviteFriends:Button=邀请好友", "Grid/BtnSystemSet:Button=系统设置",
                 "BtnIntegralExchange:Button=积分兑换", "BtnRecharge:Button=充值", "BtnBack:Button=返回"));
+            // MainGroup comes after UserCenterGroup and before ServiceCentreGroup in the list: SetView
+            // resets UIInfo.BeforeViewType inside its loop, so a later match of the other target would open too.
+            screens.Add(Screen<MainGroup>(root, UIViewType.MainGroup, false,
+                "BtnUserCenter:Button=会员中心", "BtnHelp:Button=帮助", "BtnScan:Button=扫一扫", "BtnStart:Button=开始涂色",
+                "BtnStart (1):Button=趣味涂色", "BtnAnimation:Button=动画", "BtnLookSample:Button=看样例", "BtnHowToPaly:Button=玩法"));
             screens.Add(Web(Screen<UserDataGroup>(root, UIViewType.UserDataGroup, false, "BtnBack:Button=返回")));
             screens.Add(Web(Screen<MySpaceGroup>(root, UIViewType.MySpaceGroup, false, "BtnBack:Button=返回")));
             screens.Add(Screen<MyTaskGroup>(root, UIViewType.TaskGroup, false,

@@ -51,19 +51,43 @@ namespace Host
         /// <summary>Runs the frames of the given seconds of game time.</summary>
         public void Wait(float seconds) { Engine.Run(seconds); }
 
-        /// <summary>The app's static fields start as a new process has them.</summary>
+        static List<(FieldInfo Field, object Value)> initialStatics;
+
+        /// <summary>The app's static fields start as a new process has them: the values their initialisers gave.</summary>
         static void ResetStatics(Assembly app)
         {
-            foreach (Type type in app.GetTypes())
+            if (initialStatics == null)
             {
-                if (type.IsGenericTypeDefinition) continue;
-                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                initialStatics = new List<(FieldInfo, object)>();
+                foreach (Type type in app.GetTypes())
                 {
-                    if (f.IsLiteral || f.IsInitOnly) continue;
-                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                    if (type.IsGenericTypeDefinition) continue;
+                    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                    foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!f.IsLiteral && !f.IsInitOnly) initialStatics.Add((f, Copy(f.GetValue(null))));
+                    }
                 }
-                type.TypeInitializer?.Invoke(null, null);
             }
+            foreach ((FieldInfo field, object value) in initialStatics) field.SetValue(null, Copy(value));
+        }
+
+        /// <summary>A fresh copy of a collection, so that what one run adds is gone in the next.</summary>
+        static object Copy(object value)
+        {
+            if (value is IDictionary dictionary)
+            {
+                IDictionary copy = (IDictionary)Activator.CreateInstance(value.GetType());
+                foreach (DictionaryEntry entry in dictionary) copy.Add(entry.Key, entry.Value);
+                return copy;
+            }
+            if (value is IList list && !(value is Array))
+            {
+                IList copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (object item in list) copy.Add(item);
+                return copy;
+            }
+            return value;
         }
 
         /// <summary>Runs one command line and returns what it printed.</summary>
@@ -292,6 +316,10 @@ namespace Host
             if (slider != null) s.Append(" [slider " + slider.value.ToString("0.00", CultureInfo.InvariantCulture) + "]");
             UITexture texture = go.GetComponent<UITexture>();
             if (texture != null && texture.mainTexture != null) s.Append(" [picture " + texture.mainTexture.name + "]");
+            Animator animator = go.GetComponent<Animator>();
+            if (animator != null) s.Append(" [model, animation " + animator.CurrentState + "]");
+            EasyAR.VideoPlayerBaseBehaviour video = go.GetComponent<EasyAR.VideoPlayerBaseBehaviour>();
+            if (video != null && video.IsOpen) s.Append(" [video " + Path.GetFileName(video.Path) + (video.IsPlaying ? " playing " : " paused ") + video.Position.ToString("0.0", CultureInfo.InvariantCulture) + "/" + video.Length.ToString("0.#", CultureInfo.InvariantCulture) + " s]");
             return s.ToString();
         }
     }

@@ -11,20 +11,16 @@ public abstract class AppTest : IDisposable
     protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
     Session session;
 
-    protected Session App
+    protected AppTest()
     {
-        get
-        {
-            if (session == null)
-            {
-                StandInServer.BackendServer.Start().Reset();
-                session = new Session(DataPath);
-            }
-            return session;
-        }
+        Directory.CreateDirectory(DataPath);
+        Server.Reset();
     }
 
-    protected static StandInServer.BackendServer Server { get { return Session.Server; } }
+    /// <summary>The app, started on first use so that a test can set the phone and the server up before.</summary>
+    protected Session App { get { return session ??= new Session(DataPath); } }
+
+    protected static StandInServer.BackendServer Server { get { return StandInServer.BackendServer.Start(); } }
 
     /// <summary>Runs host commands, one a line, and returns what they printed.</summary>
     protected string Do(params string[] lines)

@@ -7,7 +7,6 @@ public class ScreenSwitchTests : AppTest
     [Fact]
     public void WelcomeButtonSlidesTheLoginScreenInWithTheStoredUser()
     {
-        Directory.CreateDirectory(DataPath);
         File.WriteAllText(Path.Combine(DataPath, "PlayerPrefs.json"), "{\"username\":\"13800000001\"}");
 
         Do("click Panel/BtnImmediateExperience", "wait 0.1");
