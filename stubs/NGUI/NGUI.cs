@@ -265,7 +265,8 @@ public abstract class UITweener : MonoBehaviour
     public float delay;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     float factor;
-    float delayLeft = -1f;
+    float delayLeft;
+    bool delayCounting;
     bool forward = true;
 
     public float tweenFactor { get { return factor; } }
@@ -276,14 +277,14 @@ public abstract class UITweener : MonoBehaviour
     void Play(bool forwards)
     {
         forward = forwards;
-        delayLeft = -1f;
+        delayCounting = false;
         enabled = true;
     }
 
     public void ResetToBeginning()
     {
         factor = forward ? 0f : 1f;
-        delayLeft = -1f;
+        delayCounting = false;
         Sample(factor);
     }
 
@@ -291,7 +292,11 @@ public abstract class UITweener : MonoBehaviour
 
     void Update()
     {
-        if (delayLeft < 0f) delayLeft = delay;
+        if (!delayCounting)
+        {
+            delayCounting = true;
+            delayLeft = delay;
+        }
         if (delayLeft > 0f)
         {
             delayLeft -= Time.deltaTime;

@@ -102,7 +102,7 @@ namespace StandInServer
         private static BackendServer running;
 
         private readonly object gate = new object();
-        private readonly HttpListener listener = new HttpListener();
+        private HttpListener listener = new HttpListener();
         private readonly List<WebSocket> sockets = new List<WebSocket>();
         private int nextFileId;
 
@@ -129,7 +129,21 @@ namespace StandInServer
                 }
                 BackendServer server = new BackendServer();
                 server.listener.Prefixes.Add(Prefix);
-                server.listener.Start();
+                // Another run may hold the port for a while (a host started by hand, another test run): wait for it.
+                for (int attempt = 0; ; attempt++)
+                {
+                    try
+                    {
+                        server.listener.Start();
+                        break;
+                    }
+                    catch (HttpListenerException) when (attempt < 600)
+                    {
+                        Thread.Sleep(500);
+                        server.listener = new HttpListener();
+                        server.listener.Prefixes.Add(Prefix);
+                    }
+                }
                 Task.Run(server.AcceptLoopAsync);
                 running = server;
                 return server;
@@ -377,6 +391,11 @@ namespace StandInServer
                 case "okloginpc":
                     return OkLoginPc(PathPairs(segments, 1));
                 case "pclogin":
+                    if (segments.Length == 1)
+                    {
+                        // the PC's login page: a new waiting login and the text of its QR code
+                        return Reply.Html("PC login", "<p>QR code: " + CreatePcLogin() + "</p>");
+                    }
                     return segments.Length == 2 ? ScanPcLogin(segments[1]) : NotFound(segments);
                 case "userdata":
                     if (method == "POST" && segments.Length == 2 && segments[1] == "save")
