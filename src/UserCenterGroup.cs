@@ -79,14 +79,14 @@ public class UserCenterGroup : UIViewBase
     }
 
     /// <summary>
-    /// Reply to Post_APPUpdate, which OnSystemSet sends. The settings view opens in both branches,
-    /// but IsLocalAppVersion is only set when the server sent a version.
+    /// Reply to Post_APPUpdate, which OnSystemSet sends. The settings view opens in both branches;
+    /// an empty server version means the app is up to date.
     /// </summary>
     private void Instance_OnAppUpdate()
     {
         if (ServerData.ServerAppVersion == string.Empty)
         {
-            // An empty server version leaves IsLocalAppVersion at whatever value it already had.
+            ServerData.IsLocalAppVersion = true;
             UIViewManger.Instance.SetView(viewType, UIViewType.SystemSetGroup, 1, 1); //没有数据则为最新版本，设置默认值
         }
         else
@@ -239,6 +239,7 @@ public class UserCenterGroup : UIViewBase
     {
         StartCoroutine(HTTPStart.Instance.Post_UserData());
         UIViewManger.Instance.SetView(viewType, UIViewType.UserDataGroup, 1, 1);
+        UIInfo.BeforeViewType = UIViewType.UserCenterGroup;
     }
 
     //我的相册

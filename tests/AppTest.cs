@@ -32,6 +32,20 @@ public abstract class AppTest : IDisposable
 
     protected string Show() { return App.Show(); }
 
+    protected static string Text(string key) { return Localization.Get(key); }
+
+    /// <summary>A screen of the Login scene is open (active).</summary>
+    protected static bool IsOpen(string screen) { return UnityEngine.GameObject.Find("UI Root/" + screen) != null; }
+
+    /// <summary>A user the server knows logs in from the welcome screen and skips the opening page to the menu.</summary>
+    protected void LogInToMenu(string phone = "13800000001", string password = "pw1")
+    {
+        if (Server.FindUser(1, phone) == null) Server.Register(1, phone, password, "another-phone");
+        Do("click Panel/BtnImmediateExperience", "wait 0.4",
+           "type LoginGroup/InputAccount " + phone, "type LoginGroup/InputPassword " + password, "click LoginGroup/BtnLogin", "wait 0.4",
+           "click OpenMessageGroup/BtnBack", "wait 0.4");
+    }
+
     public virtual void Dispose()
     {
         if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);

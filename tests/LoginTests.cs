@@ -7,10 +7,6 @@ public class LoginTests : AppTest
 {
     const string Phone = "13800000001";
 
-    protected static string Text(string key) { return Localization.Get(key); }
-
-    protected static bool IsOpen(string screen) { return GameObject.Find("UI Root/" + screen) != null; }
-
     string Prefs() { return File.ReadAllText(Path.Combine(DataPath, "PlayerPrefs.json")); }
 
     void OpenLogin() { Do("click Panel/BtnImmediateExperience", "wait 0.4"); }
