@@ -230,9 +230,8 @@ public class UILoadingError : MonoBehaviour
         Title.text = mTipTitle;
         btnOk = tip.transform.Find("BtnOk").GetComponent<UIButton>();
         btnCancel = tip.transform.Find("BtnCancel").GetComponent<UIButton>();
-        // Handlers are added every call, so after n showings one OK click runs OnOK n times.
-        btnOk.onClick.Add(new EventDelegate(OnOK));
-        btnCancel.onClick.Add(new EventDelegate(OnCancel));
+        EventDelegate.Add(btnOk.onClick, OnOK);
+        EventDelegate.Add(btnCancel.onClick, OnCancel);
     }
     static void OnTipReverseOver()
     {
@@ -298,9 +297,8 @@ public class UILoadingError : MonoBehaviour
             tipSprite.spriteName = "tanhao _Tip";
         }
 
-        // Added per call as in the plain prompt, so repeated showings stack handlers.
-        btnOk.onClick.Add(new EventDelegate(OnOK));
-        btnCancel.onClick.Add(new EventDelegate(OnCancel));
+        EventDelegate.Add(btnOk.onClick, OnOK);
+        EventDelegate.Add(btnCancel.onClick, OnCancel);
     }
 
     static void OnOK()

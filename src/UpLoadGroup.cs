@@ -120,7 +120,7 @@ public class UpLoadGroup : UIViewBase
         }
         else
         {
-            btnAdd.gameObject.SetActive(true);
+            btnAdd.gameObject.SetActive(UIViewManger.Instance.imageType != ImageType.Share);
             if (UIViewManger.Instance.addUpLoadPhotoList.Count != 0)
             {
                 LoadOther();
@@ -212,7 +212,7 @@ public class UpLoadGroup : UIViewBase
         go.transform.localScale = new Vector3(100, 100, 1);
         videoPlayer = go.AddComponent<VideoPlayerBehaviour>();
         videoPlayer.Storage = StorageType.Absolute;
-        videoPlayer.Path = UIViewManger.Instance.upLoadVideoList;
+        videoPlayer.Path = "file://" + UIViewManger.SavePath + "/" + UIViewManger.Instance.upLoadVideoList;
         videoPlayer.EnableAutoPlay = true;
         videoPlayer.EnableLoop = false;
         videoPlayer.Type = VideoPlayer.VideoType.Common;

@@ -212,7 +212,7 @@ public class VideoManager : MonoBehaviour
             }
         }
 
-        Destroy(trans.GetChild(curIndex - 1).gameObject);
+        DestroyImmediate(trans.GetChild(curIndex - 1).gameObject);
         // After a delete the strip jumps back to the first page.
         trans.localPosition = new Vector3(0, 0, 0);
         curIndex = 1;
