@@ -37,6 +37,13 @@ public class LoadServerData : MonoBehaviour
 
     void JsonToImagesData(string mText)
     {
+        ServerData.imagesData = new Dictionary<string, Image>();
+        JsonData jd = JsonMapper.ToObject(mText);
+        for (int i = 0; i < jd.Count; i++)
+        {
+            Image image = JsonMapper.ToObject<Image>(jd[i].ToJson(), false);
+            ServerData.imagesData.Add(image.imageID, image);
+        }
     }
 
     IEnumerator LoadModelData(string modelPath)

@@ -9,8 +9,8 @@ public class NetWorkStart : MonoBehaviour {
     /// webSocket客户端
     /// </summary>
 	public WebSocket websocket;
-    private string mServerIp;
-    private int mServerPort;
+    public string mServerIp = "192.168.1.109";
+    public int mServerPort = 12345;
     private int index;
     private string ServerMessage;
 	private string message = string.Empty;
@@ -23,9 +23,6 @@ public class NetWorkStart : MonoBehaviour {
     }
     void Start()
     {
-
-        mServerIp = "192.168.1.109";
-        mServerPort = 12345;
 
         switch (Application.internetReachability)
         {

@@ -5,8 +5,8 @@ using WebSocket4Net;
 
 public class WebSocketManager : MonoBehaviour
 {
-    private string mServerIp;
-    private int mServerPort;
+    public string mServerIp = "192.168.1.109";
+    public int mServerPort = 12345;
     private string message = string.Empty;
     private int index = 0;
     private string ServerMessage;
@@ -16,8 +16,6 @@ public class WebSocketManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        mServerIp = "192.168.1.109";
-        mServerPort = 12345;
         ServerMessage = string.Empty;
     }
 
