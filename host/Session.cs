@@ -224,7 +224,7 @@ namespace Host
             go?.SendMessage("OnPress", false);
             go?.SendMessage("OnClick");
             Engine.Step();
-            return go == null ? "nothing to touch there\n" : "";
+            return (object)go == null ? "nothing to touch there\n" : "";
         }
 
         /// <summary>A finger pressed where it last touched, moved by (dx, dy) pixels over a third of a second, and lifted.</summary>
@@ -252,7 +252,7 @@ namespace Host
             go?.SendMessage("OnDragEnd");
             go?.SendMessage("OnPress", false);
             Engine.Step();
-            return go == null ? "nothing to touch there\n" : "";
+            return (object)go == null ? "nothing to touch there\n" : "";
         }
 
         string Type(string path, string text)
@@ -318,6 +318,8 @@ namespace Host
             if (texture != null && texture.mainTexture != null) s.Append(" [picture " + texture.mainTexture.name + "]");
             Animator animator = go.GetComponent<Animator>();
             if (animator != null) s.Append(" [model, animation " + animator.CurrentState + "]");
+            ParticleSystem particles = go.GetComponent<ParticleSystem>();
+            if (particles != null && particles.isPlaying) s.Append(" [particles playing]");
             EasyAR.VideoPlayerBaseBehaviour video = go.GetComponent<EasyAR.VideoPlayerBaseBehaviour>();
             if (video != null && video.IsOpen) s.Append(" [video " + Path.GetFileName(video.Path) + (video.IsPlaying ? " playing " : " paused ") + video.Position.ToString("0.0", CultureInfo.InvariantCulture) + "/" + video.Length.ToString("0.#", CultureInfo.InvariantCulture) + " s]");
             return s.ToString();
