@@ -365,7 +365,7 @@ public class ARUIManager : MonoBehaviour
 
         if (Application.platform == RuntimePlatform.Android)
         {
-            destination = "/storage/emulated/0/Mob/com.evrirel.app/cache/videoes"; //按指定路径存储 android 文件   
+            destination = UIViewManger.SavePath; //按指定路径存储 android 文件   
 
             if (!System.IO.Directory.Exists(destination))
             {

@@ -110,10 +110,10 @@ public class Load : MonoBehaviour
             {
                 Directory.CreateDirectory(UIViewManger.SavaModelPath);
             }
-            UIViewManger.SavaModelPath = UIViewManger.SavaModelPath + "/" + mModelName + ".assetbundle";
-            if (!Directory.Exists(UIViewManger.SavaModelPath))
+            string modelPath = UIViewManger.SavaModelPath + "/" + mModelName + ".assetbundle";
+            if (!Directory.Exists(modelPath))
             {
-                File.WriteAllBytes(UIViewManger.SavaModelPath, bytes);
+                File.WriteAllBytes(modelPath, bytes);
             }
         }
         singleModelURL.assetBundle.Unload(false);

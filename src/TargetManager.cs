@@ -344,9 +344,9 @@ public class TargetManager : MonoBehaviour
 
         
         leftUp = tex.GetPixel(1, 1);
-        leftDown = tex.GetPixel(1, tex.height);
-        rightUp = tex.GetPixel(tex.width, 1);
-        rightDown = tex.GetPixel(tex.width, tex.height);
+        leftDown = tex.GetPixel(1, tex.height - 1);
+        rightUp = tex.GetPixel(tex.width - 1, 1);
+        rightDown = tex.GetPixel(tex.width - 1, tex.height - 1);
         center = tex.GetPixel(tex.width / 2, tex.height / 2);       //屏幕中点
         leftCenter = tex.GetPixel(tex.width / 2 - 5, tex.height / 2); //屏幕左中点
         rightCenter = tex.GetPixel(tex.width / 2 + 5, tex.height / 2); //屏幕右中点

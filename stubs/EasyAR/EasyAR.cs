@@ -72,6 +72,8 @@ namespace EasyAR
 
         public bool IsTracked { get; private set; }
 
+        protected virtual void Awake() { }
+
         public ImageTarget Target
         {
             get
@@ -99,7 +101,7 @@ namespace EasyAR
                 if (b.Name == pageId && !b.IsTracked)
                 {
                     b.IsTracked = true;
-                    b.TargetFound?.Invoke(b);
+                    Raise(b.TargetFound, b);
                 }
             }
             return found;
@@ -117,7 +119,14 @@ namespace EasyAR
         void Lose()
         {
             IsTracked = false;
-            TargetLost?.Invoke(this);
+            Raise(TargetLost, this);
+        }
+
+        /// <summary>As the tracker does in its frame: an exception of a handler is logged, not thrown.</summary>
+        static void Raise(Action<ImageTargetBaseBehaviour> handlers, ImageTargetBaseBehaviour b)
+        {
+            try { handlers?.Invoke(b); }
+            catch (Exception e) { Engine.Report(e); }
         }
 
         static List<ImageTargetBaseBehaviour> All()

@@ -324,10 +324,10 @@ namespace UnityEngine
             this.height = height;
         }
 
+        /// <summary>Holds the camera image it was drawn from (not copied pixel by pixel: a camera may render every frame).</summary>
         internal void CopyScreen()
         {
-            image = new Texture2D(width, height);
-            image.ReadPixels(new Rect(0, 0, width, height), 0, 0, false);
+            image = Engine.ScreenImage;
         }
     }
 
@@ -367,7 +367,11 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float duration { get; set; } = 1f;
+        /// <summary>Plays when its object first wakes.</summary>
+        public bool playOnAwake;
         float startTime = float.NegativeInfinity;
+
+        void Awake() { if (playOnAwake) Play(); }
 
         public bool isPlaying { get { return time < duration; } }
 
