@@ -31,6 +31,24 @@ public class MenuTests : AppTest
         Assert.False(Directory.Exists(Path.Combine(DataPath, "images")));
     }
 
+    [Fact]
+    public void MenuButtonsLoadTheirScenesThroughTheLoadingScreen()
+    {
+        LogInToMenu();
+        foreach ((string button, string scene) in new[] { ("BtnStart", "LastAR"), ("BtnStart (1)", "Fun"), ("BtnScan", "Scan"), ("BtnAnimation", "Animation") })
+        {
+            Do("click MainGroup/" + button);
+            Assert.Equal("Loading", Engine.ActiveSceneName);
+            Assert.Contains("LoadingManager/Loading [slider", Show());
+            Do("wait 0.3");
+            Assert.Equal(scene, Engine.ActiveSceneName);
+            BackToTheMenu();
+        }
+        Assert.Equal(UIViewType.ScanGroup, UIViewManger.ScanViewType);
+        Do("click MainGroup/BtnLookSample");
+        Assert.Equal("ShowModel", Engine.ActiveSceneName);
+    }
+
     /// <summary>As a scene's back button does: the Login scene loads with the menu open.</summary>
     void BackToTheMenu()
     {
