@@ -28,7 +28,12 @@ namespace Host
                 welneNia.AddComponent<cn.sharesdk.unity3d.ShareSDK>();
                 welneNia.AddComponent<WelneNia>();
             }
-            // The UI is drawn by an orthographic camera one UI unit a pixel; the 3D world is elsewhere.
+            return UiRoot();
+        }
+
+        /// <summary>The UI camera and the UI root: an orthographic camera one UI unit a pixel; the 3D world is elsewhere.</summary>
+        public static Transform UiRoot()
+        {
             GameObject camera = Node(null, "UICamera");
             camera.transform.position = new Vector3(0, 0, -10);
             Camera ui = camera.AddComponent<Camera>();

@@ -30,19 +30,6 @@ namespace Host
             RegisterPrefabs();
         }
 
-        /// <summary>The UI camera (one UI unit a pixel) and the UI root.</summary>
-        static Transform UiRoot()
-        {
-            GameObject camera = Node(null, "UICamera");
-            camera.transform.position = new Vector3(0, 0, -10);
-            Camera ui = camera.AddComponent<Camera>();
-            ui.orthographic = true;
-            ui.orthographicSize = UnityEngine.Screen.height / 2;
-            UICamera.currentCamera = ui;
-            camera.AddComponent<UICamera>();
-            return Node(null, "UI Root").transform;
-        }
-
         /// <summary>Places a widget at a UI position with a touchable size.</summary>
         static void Place(Transform root, string path, float x, float y, int width, int height)
         {
@@ -57,7 +44,7 @@ namespace Host
 
         static void BuildAnimation()
         {
-            Transform root = UiRoot();
+            Transform root = LoginScene.UiRoot();
             string cartoon = Path.Combine(Application.persistentDataPath, "cartoon.mp4");
             File.WriteAllText(cartoon, "duration=" + CartoonSeconds);
             VideoPlayerBehaviour player = Node(null, "VideoPlayer").AddComponent<VideoPlayerBehaviour>();
@@ -71,7 +58,7 @@ namespace Host
 
         static void BuildShowModel()
         {
-            Transform root = UiRoot();
+            Transform root = LoginScene.UiRoot();
             GameObject camera = Node(null, "Main Camera");
             camera.tag = "MainCamera";
             camera.transform.position = World;
@@ -79,14 +66,9 @@ namespace Host
             Transform models = Node(null, "Models").transform;
             models.position = World + new Vector3(0, 0, 6);
             models.localEulerAngles = new Vector3(-11, 0, 0);
-            Model<Car1>(models, true).roateList = new List<Roate>();
-            Taikonghangtianfeiji2 plane = Model<Taikonghangtianfeiji2>(models, false);
-            plane.parList = new List<ParticleSystem> { Node(plane.transform, "Smoke").AddComponent<ParticleSystem>() };
-            plane.hideObject = Node(plane.transform, "Cover");
-            plane.isHide = true;
-            MoTuo motorbike = Model<MoTuo>(models, false);
-            motorbike.isTimer = true;
-            motorbike.time = 3;
+            Model<Car1>(models, true);
+            Model<Taikonghangtianfeiji2>(models, false);
+            Model<MoTuo>(models, false);
             Model<Chuan01>(models, false);
 
             // Drags anywhere the buttons are not turn the models.
@@ -110,20 +92,13 @@ namespace Host
             manager.models = models;
         }
 
-        /// <summary>A sample model: a placeholder with its collider, its Animator (idle, then "play" on a click) and its lights.</summary>
+        /// <summary>A sample model: the placeholder the AR scenes use, under the models' parent.</summary>
         static T Model<T>(Transform models, bool active) where T : TargetBase
         {
-            GameObject go = Node(models, typeof(T).Name, active);
-            go.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
-            Animator animator = go.AddComponent<Animator>();
-            animator.defaultState = "idle";
-            T model = go.AddComponent<T>();
-            model.animator = animator;
-            model.idleAnimationName = "idle";
-            model.needPlayAnimationName = "play";
-            model.audio = go.AddComponent<AudioSource>();
-            model.lights = Node(go.transform, "Lights", false);
-            return model;
+            GameObject go = ARScenes.Model(typeof(T));
+            go.transform.SetParent(models, false);
+            go.SetActive(active);
+            return go.GetComponent<T>();
         }
 
         // ------------------------------------------------------------ prefabs

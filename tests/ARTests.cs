@@ -7,32 +7,10 @@ using UnityEngine.StandIn;
 using Xunit;
 
 /// <summary>The AR scenes LastAR and Fun: recognise a page, unlock and show its model, play it, and the toolbar.</summary>
-public class ARTests : AppTest
+public class ARTests : AlbumTest
 {
     const string Phone = "13800000001";
     const string Daxiang = "100000010001", Feiji = "100000020002", Haitun = "100000010003";
-    /// <summary>UIViewManger.SavePath, the album folder the app hard-codes; the tests empty it before and after.</summary>
-    const string Album = "/storage/emulated/0/Mob/com.knowledgepanda.app/cache/videoes";
-    readonly string made;
-
-    public ARTests()
-    {
-        for (string d = Album; d != null && !Directory.Exists(d); d = Path.GetDirectoryName(d)) made = d;
-        Directory.CreateDirectory(Album);
-        EmptyAlbum();
-    }
-
-    public override void Dispose()
-    {
-        EmptyAlbum();
-        if (made != null) Directory.Delete(made, true);
-        base.Dispose();
-    }
-
-    static void EmptyAlbum()
-    {
-        foreach (string file in Directory.GetFiles(Album)) File.Delete(file);
-    }
 
     static StandInServer.User Account { get { return Server.FindUser(1, Phone); } }
 

@@ -51,3 +51,32 @@ public abstract class AppTest : IDisposable
         if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
     }
 }
+
+/// <summary>
+/// A test that makes album files: the album is UIViewManger.SavePath, a folder the app hard-codes.
+/// It is emptied before and after, and the folders the test had to make go again.
+/// </summary>
+public abstract class AlbumTest : AppTest
+{
+    protected const string Album = "/storage/emulated/0/Mob/com.knowledgepanda.app/cache/videoes";
+    readonly string made;
+
+    protected AlbumTest()
+    {
+        for (string d = Album; d != null && !Directory.Exists(d); d = Path.GetDirectoryName(d)) made = d;
+        Directory.CreateDirectory(Album);
+        EmptyAlbum();
+    }
+
+    public override void Dispose()
+    {
+        EmptyAlbum();
+        if (made != null) Directory.Delete(made, true);
+        base.Dispose();
+    }
+
+    protected static void EmptyAlbum()
+    {
+        foreach (string file in Directory.GetFiles(Album)) File.Delete(file);
+    }
+}

@@ -17,17 +17,6 @@ public class OtherTests : AppTest
 {
     const string Phone = "13800000001";
 
-    /// <summary>A registered user whose stored login signs in from the welcome screen, past the opening message, on the main menu.</summary>
-    void ToMainMenu()
-    {
-        Directory.CreateDirectory(DataPath);
-        File.WriteAllText(Path.Combine(DataPath, "PlayerPrefs.json"), "{\"username\":\"" + Phone + "\",\"password\":\"pw123\"}");
-        _ = App;
-        Server.Register(1, Phone, "pw123", SystemInfo.deviceUniqueIdentifier);
-        Do("click Panel/BtnImmediateExperience", "wait 2", "click OpenMessageGroup/BtnBack", "wait 1");
-        Assert.Contains("UI Root/MainGroup/BtnAnimation [button]", Show());
-    }
-
     /// <summary>The empty AR scene, a clean stage for the objects of the scripts no scene holds.</summary>
     void Empty()
     {
@@ -63,7 +52,7 @@ public class OtherTests : AppTest
     [Fact]
     public void CartoonPlaysFromTheMenuAndReturnsAtItsEndOrOnBack()
     {
-        ToMainMenu();
+        LogInToMenu();
         Do("click BtnAnimation", "wait 0.5");
         string playing = Show();
         Assert.Contains("scene Animation", playing);
@@ -84,7 +73,7 @@ public class OtherTests : AppTest
     [Fact]
     public void SampleModelsAreBrowsedPlayedAndTurnedByDrag()
     {
-        ToMainMenu();
+        LogInToMenu();
         Do("click BtnLookSample", "wait 0.1");
         string first = Show();
         Assert.Contains("Models/Car1 [model, animation idle]", first);
@@ -99,7 +88,7 @@ public class OtherTests : AppTest
 
         Do("tap 360 640");
         Assert.Contains("Models/Taikonghangtianfeiji2 [model, animation play]", Show());
-        Assert.False(GameObject.Find("Models").transform.Find("Taikonghangtianfeiji2/Cover").gameObject.activeSelf);
+        Assert.False(GameObject.Find("Models").transform.Find("Taikonghangtianfeiji2/Hide").gameObject.activeSelf);
         Do("wait 1.5");
         Assert.Contains("Models/Taikonghangtianfeiji2 [model, animation idle]", Show());
 

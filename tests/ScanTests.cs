@@ -6,39 +6,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The Scan scene: the album (browse, delete, upload, share, add photos) and the PC login by QR code.</summary>
-public class ScanTests : AppTest
+public class ScanTests : AlbumTest
 {
     const string Phone = "13800000001";
-    /// <summary>UIViewManger.SavePath, the folder the app hard-codes; the tests empty it before and after.</summary>
-    const string Album = "/storage/emulated/0/Mob/com.knowledgepanda.app/cache/videoes";
     const string Clip = "100000010003_1410.mp4";
-    /// <summary>The outermost folder of the album path that the test makes, if any; it goes again afterwards.</summary>
-    readonly string made = Outermost(Album);
-
-    public ScanTests()
-    {
-        Directory.CreateDirectory(Album);
-        EmptyAlbum();
-    }
-
-    public override void Dispose()
-    {
-        EmptyAlbum();
-        if (made != null) Directory.Delete(made, true);
-        base.Dispose();
-    }
-
-    static string Outermost(string missing)
-    {
-        string top = null;
-        for (string d = missing; d != null && !Directory.Exists(d); d = Path.GetDirectoryName(d)) top = d;
-        return top;
-    }
-
-    static void EmptyAlbum()
-    {
-        foreach (string file in Directory.GetFiles(Album)) File.Delete(file);
-    }
 
     /// <summary>A real PNG of the given width in the album.</summary>
     static void Photo(string name, int width = 16)
