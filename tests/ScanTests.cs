@@ -76,6 +76,23 @@ public class ScanTests : AlbumTest
     }
 
     [Fact]
+    public void TheMemberCentreAndTheTasksOpenTheAlbumOnlyWithWorksInIt()
+    {
+        LogInToMenu(Phone);
+        Do("click BtnUserCenter", "wait 0.4", "click Grid/BtnMyAlbum");
+        Assert.Contains("LblError \"" + Text("message017") + "\"", Show());
+        Do("click BtnMyTask", "wait 0.4", "click 4/BtnComplete", "wait 0.2");
+        Assert.Equal("Login", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+        Photo("100000010001_1200.png");
+        Do("click 5/BtnComplete", "wait 0.5");
+        Assert.Equal("Scan", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.True(IsOpen("PicGroup"));
+        Do("click Up/BtnBack", "wait 0.2");
+        Assert.True(IsOpen("UserCenterGroup"));
+    }
+
+    [Fact]
     public void SwipesTurnPagesTapsToggleTheBarsAndPlayTheClip()
     {
         Photo("100000010001_1201.png");
