@@ -58,11 +58,13 @@ public abstract class AppTest : IDisposable
 /// </summary>
 public abstract class AlbumTest : AppTest
 {
-    protected const string Album = "/storage/emulated/0/Mob/com.knowledgepanda.app/cache/videoes";
+    /// <summary>UIViewManger.SavePath, as the app sets it when its first scene wakes.</summary>
+    protected static string Album { get { return UIViewManger.SavePath; } }
     readonly string made;
 
     protected AlbumTest()
     {
+        _ = App;
         for (string d = Album; d != null && !Directory.Exists(d); d = Path.GetDirectoryName(d)) made = d;
         Directory.CreateDirectory(Album);
         EmptyAlbum();
