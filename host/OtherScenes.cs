@@ -113,8 +113,9 @@ namespace Host
                 return item;
             });
             Engine.RegisterPrefab("Loading", () => Prefab("Loading", "Label:Label=加载中…"));
-            Engine.RegisterPrefab("MessageBox", () => Prefab("MessageBox", "ContentLabel:Label", "OKButton:Button=确定"));
-            Engine.RegisterPrefab("Prefabs/UITip/MessageBox", () => Prefab("MessageBox", "ContentLabel:Label", "OKButton:Button=确定"));
+            System.Func<GameObject> messageBox = () => Prefab("MessageBox", "ContentLabel:Label", "OKButton:Button=确定");
+            Engine.RegisterPrefab("MessageBox", messageBox);
+            Engine.RegisterPrefab("Prefabs/UITip/MessageBox", messageBox);
             Engine.RegisterPrefab("Prefabs/UITip/TopTip", () =>
             {
                 GameObject tip = Prefab("TopTip", "ContentLabel:Label");
