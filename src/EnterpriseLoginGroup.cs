@@ -41,7 +41,7 @@ public class EnterpriseLoginGroup : UIViewBase
         Debug.Log("1aaaaaaaaaaaaaaaaaaaa");
         ServerData.isLoginComplete = true;
         ServerData.AccountType = 2;
-        UIViewManger.Instance.SetView(viewType, UIViewType.MessageGroup, 0, 0);
+        UIViewManger.Instance.SetView(viewType, UIViewType.MessageGroup, 1, 1);
         UIInfo.BeforeViewType = UIViewType.MainGroup;
     }
 

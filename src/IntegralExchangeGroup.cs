@@ -76,6 +76,7 @@ public class IntegralExchangeGroup : UIViewBase
     protected override void OnDestory()
     {
         base.OnDestory();
+        LoginServerBack.Instance.OnGetPlayerInfo -= Instance_OnGetPlayerInfo;
     }
 
     #endregion

@@ -77,6 +77,7 @@ public class LoginGroup : UIViewBase
     {
         base.OnOpen();
         gameObject.SetActive(true);
+        ServerData.AccountType = 1;
         LoginServerBack.Instance.OnLoginSuccess += OnLoginSuccess;
         LoginServerBack.Instance.OnNotRegister += Instance_OnNotNotRegister;
         Debug.Log(PlayerPrefs.GetString("username"));

@@ -60,6 +60,7 @@ public class MainGroup : UIViewBase
     {
         base.OnClose();
         gameObject.SetActive(false);
+        LoginServerBack.Instance.OnGetPlayerInfo -= Instance_OnGetPlayerInfo;
     }
 
     public override void OnOpen()

@@ -38,13 +38,13 @@ public class RechargeGroup : UIViewBase
         base.OnOpen();
         gameObject.SetActive(true);
         LoginServerBack.Instance.OnGetPlayerInfo += Instance_OnGetPlayerInfo;
+        StartCoroutine(HTTPStart.Instance.Post_Recharge());
+        OnOpenURL();
     }
 
     public override void OnPlayForwardRight()
     {
         base.OnPlayForwardRight();
-        StartCoroutine(HTTPStart.Instance.Post_Recharge());
-        OnOpenURL();
     }
 
     public override void OnPlayReverseRight()

@@ -54,8 +54,9 @@ public class RegisterGroup : UIViewBase
         inputPhoneNum.value = string.Empty;
         inputPassword_Register.value = string.Empty;
         ServerData.isLoginComplete = true;
+        ServerData.AccountType = 1;
         UIViewManger.Instance.ShowRewardTip();
-        UIViewManger.Instance.SetView(viewType, UIViewType.MessageGroup, 0, 0);
+        UIViewManger.Instance.SetView(viewType, UIViewType.MessageGroup, 1, 1);
         //返回的界面
         UIInfo.BeforeViewType = UIViewType.MainGroup;
     }

@@ -76,7 +76,7 @@ public class LoginTests : AppTest
         Do("type EnterpriseLoginGroup/InputPassword corp", "click EnterpriseLoginGroup/BtnLogin", "wait 0.4");
         Assert.Contains("LblError \"" + Text("error007") + "\"", Show());
         Assert.Equal(2, ServerData.AccountType);
-        Assert.True(IsOpen("MyMessageGroup"));
+        Assert.Contains("web view " + Text("www") + Phone + "/type/2.html (loaded)", Show());
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, Server.FindUser(2, Phone).Imei);
 
         Do("click MyMessageGroup/BtnBack", "wait 0.4");
@@ -106,6 +106,26 @@ public class LoginTests : AppTest
         Do("click BtnLook", "wait 0.4");
         Assert.DoesNotContain("RewardTip", Show());
         Assert.Equal(Server.FindUser(1, Phone).Gold, ServerData.PlayerInfo.Gold);
+    }
+
+    [Fact]
+    public void RegisteringFromTheEnterpriseScreenOpensThePersonalMessagesPage()
+    {
+        OpenLogin();
+        Do("click LoginGroup/BtnBackPersonal", "wait 0.4", "click EnterpriseLoginGroup/BtnOneKeyRegister", "wait 0.4",
+           "type InputPhoneNum " + Phone, "type RegisterGroup/InputPassword abc123", "type InputPasswordAgain abc123", "click BtnRegister", "wait 0.4");
+        Assert.Contains("web view " + Text("www") + Phone + "/type/1.html (loaded)", Show());
+    }
+
+    [Fact]
+    public void BackFromTheEnterpriseScreensAPersonalLoginReachesTheMemberCard()
+    {
+        Server.Register(1, Phone, "pw1", "another-phone");
+        OpenLogin();
+        Do("click LoginGroup/BtnBackPersonal", "wait 0.4", "click EnterpriseLoginGroup/BtnForgetPassword", "wait 0.4", "click RetrievePasswordGroup/BtnBack", "wait 0.4");
+        LogIn(Phone, "pw1");
+        Do("click OpenMessageGroup/BtnBack", "wait 0.4", "click BtnUserCenter", "wait 0.4");
+        Assert.Contains("LblVIPName \"[b]" + Phone + "[/b]\"", Show());
     }
 
     [Fact]

@@ -203,6 +203,26 @@ public class MenuTests : AppTest
     }
 
     [Fact]
+    public void TheMemberCentreAndItsPagesOpenEachTimeAfterTheMenuAndThePointsPage()
+    {
+        LogInToMenu();
+        Do("click BtnUserCenter", "wait 0.4", "click BtnIntegralExchange", "wait 0.4", "click IntegralExchangeGroup/BtnBack", "wait 0.4",
+           "click UserCenterGroup/BtnBack", "wait 0.4", "click BtnUserCenter", "wait 0.4");
+        Assert.True(IsOpen("UserCenterGroup"), "the member centre opens again from the menu");
+        Do("click BtnMyTask", "wait 0.4", "click MyTaskGroup/BtnBack", "wait 0.4");
+        Assert.True(IsOpen("UserCenterGroup") && !IsOpen("MyTaskGroup"));
+    }
+
+    [Fact]
+    public void TheRechargePromptOfLastAROpensTheRechargePage()
+    {
+        Server.Register(1, Phone, "pw1", "another-phone").Gold = 0;
+        LogInToMenu();
+        Do("click MainGroup/BtnStart", "wait 0.5", "target 100000010001", "wait 0.3", "click UITip/BtnOk", "wait 0.5", "click UITipIcon/BtnOk", "wait 0.5");
+        Assert.Contains("web view " + Text("wwwrecharge") + "type/1/username/" + Phone + ".html (loaded)", Show());
+    }
+
+    [Fact]
     public void RetrievePasswordAndAgreementPagesOpenFromTheLoginScreens()
     {
         Do("click Panel/BtnImmediateExperience", "wait 0.4", "click BtnForgetPassword", "wait 0.4");
