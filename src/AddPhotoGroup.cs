@@ -160,7 +160,7 @@ public class AddPhotoGroup : UIViewBase
 
     void OnClickSmallTexture(GameObject go)
     {
-        if (UIViewManger.Instance.isUpperLimit)
+        if (UIViewManger.Instance.isUpperLimit && !go.transform.Find("Checkmark").gameObject.activeSelf)
         {
             return;
         }
@@ -203,10 +203,7 @@ public class AddPhotoGroup : UIViewBase
         }
 
 
-        if (UIViewManger.Instance.addUpLoadPhotoList.Count >= 5)
-        {
-            UIViewManger.Instance.isUpperLimit = true;
-        }
+        UIViewManger.Instance.isUpperLimit = UIViewManger.Instance.addUpLoadPhotoList.Count >= 5;
 
         lblSelectPic.text = string.Format("{0}({1}/5)", Localization.Get("message009"), UIViewManger.Instance.addUpLoadPhotoList.Count);
     }

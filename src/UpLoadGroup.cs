@@ -125,11 +125,11 @@ public class UpLoadGroup : UIViewBase
             {
                 LoadOther();
             }
-            // Added photos are shown instead of the original list, so both are never drawn
-            // together.
+            // The original photos are drawn once; a return from the picker keeps them.
             if (!isLoadOther)
             {
                 InitTexture();
+                isLoadOther = true;
             }
             loadType = 1;
         }
@@ -237,6 +237,7 @@ public class UpLoadGroup : UIViewBase
     {
         //上传完毕
         isLoadOther = false;
+        currentUpLoadIndex = 0;
         // Only spawned thumbnails, named "(Clone)", are removed; BtnAdd stays.
         for (int i = 0; i < grid.GetChildList().Count; i++)
         {

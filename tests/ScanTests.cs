@@ -241,6 +241,52 @@ public class ScanTests : AlbumTest
         Assert.True(IsOpen("PicGroup") && !IsOpen("UpLoadGroup"));
     }
 
+    /// <summary>On the upload screen: 添加, tick the photos named in the picker, OK.</summary>
+    void AddPhotos(params string[] names)
+    {
+        Do("click Grid/BtnAdd", "wait 0.4");
+        foreach (string name in names) Do("click AddPhotoGroup/UIEventListener/Grid/" + name);
+        Do("click AddPhotoGroup/BtnOK", "wait 0.4");
+    }
+
+    [Fact]
+    public void ASecondUploadOfSeveralPhotosIsSentToo()
+    {
+        for (int i = 1; i <= 3; i++) Photo("10000001000" + i + "_0" + i + ".png");
+        OpenAlbum();
+        Do("click Down/BtnUpLoad", "wait 0.4");
+        AddPhotos("100000010001_01.png", "100000010002_02.png");
+        Do("click BtnRelease", "wait 1", "click Down/BtnUpLoad", "wait 0.4");
+        AddPhotos("100000010003_03.png");
+        Do("click BtnRelease", "wait 1");
+        Assert.Equal(5, Account.Uploads.Count);
+        Assert.True(IsOpen("PicGroup") && !IsOpen("UpLoadGroup"));
+    }
+
+    [Fact]
+    public void BackingOutOfThePickerLeavesThePhotoOnce()
+    {
+        Photo("100000010001_01.png");
+        OpenAlbum();
+        Do("click Down/BtnUpLoad", "wait 0.4", "click Grid/BtnAdd", "wait 0.4", "click AddPhotoGroup/Up/BtnBack", "wait 0.4");
+        Assert.Single(Show().Split('\n'), line => line.Contains("UpLoadGroup/Grid/InitTexture(Clone)"));
+        Do("click BtnRelease", "wait 1");
+        Assert.Single(Account.Uploads);
+    }
+
+    [Fact]
+    public void AtFivePicksOneCanBeUntickedAndASixthIsStillRefused()
+    {
+        for (int i = 1; i <= 6; i++) Photo("10000001000" + i + "_0" + i + ".png");
+        OpenAlbum();
+        Do("click Down/BtnUpLoad", "wait 0.4", "click Grid/BtnAdd", "wait 0.4");
+        List<string> items = Children(GameObject.Find("UI Root/AddPhotoGroup/UIEventListener/Grid").transform).Select(t => "click AddPhotoGroup/UIEventListener/Grid/" + t.name).ToList();
+        Do(items.Take(5).Append(items[0]).ToArray());   // five ticked, the first unticked
+        Assert.Contains("BtnOK/Label \"" + Text("message009") + "(4/5)\"", Show());
+        Do(items[5], items[0]);   // five again, then a sixth: refused
+        Assert.Contains("BtnOK/Label \"" + Text("message009") + "(5/5)\"", Show());
+    }
+
     [Fact]
     public void UploadAndShareThatFailShowTheirNotice()
     {
