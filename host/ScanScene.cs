@@ -73,6 +73,7 @@ namespace Host
             UIGrid items = picker.transform.Find("UIEventListener/Grid").GetComponent<UIGrid>();
             items.maxPerLine = 3;
             items.cellWidth = items.cellHeight = 220;
+            items.transform.localPosition = new Vector3(-220, 360, 0);   // three columns across the screen, rows from under the top bar
             picker.texture = Engine.BuildAsset(() =>
             {
                 GameObject item = Picture(Prefab("item", "Checkmark:Sprite"));

@@ -134,6 +134,7 @@ namespace UnityEngine.StandIn
         /// <summary>Runs one frame.</summary>
         public static void Step()
         {
+            EmptyDestroyQueue();   // what a host command destroyed, in the frame before this one
             FrameCount++;
             Time += DeltaTime;
             WaitForRequests();
@@ -169,14 +170,19 @@ namespace UnityEngine.StandIn
             ResumeCoroutines(true);
             Input.EndFrame();
 
-            foreach (Object o in destroyQueue.ToArray()) DestroyNow(o);
-            destroyQueue.Clear();
+            EmptyDestroyQueue();
             if (pendingScene != null)
             {
                 string name = pendingScene;
                 pendingScene = null;
                 SwitchScene(name);
             }
+        }
+
+        static void EmptyDestroyQueue()
+        {
+            foreach (Object o in destroyQueue.ToArray()) DestroyNow(o);
+            destroyQueue.Clear();
         }
 
         public static void Run(float seconds)
