@@ -430,9 +430,7 @@ public class ARUIManager : MonoBehaviour
         System.IO.DirectoryInfo folder = new System.IO.DirectoryInfo(UIViewManger.SavePath);
         foreach (System.IO.FileInfo file in folder.GetFiles())
         {
-            // Every .mp4 in the folder is renamed on each run, including clips that were renamed
-            // before.
-            if (file.Name.Contains(".mp4") && file.Name.Length > 5)
+            if (file.Name.Contains(".mp4") && file.Name.Length > 5 && !file.Name.Contains("_"))
             {
                 string oldPath = UIViewManger.SavePath + "/" + file.Name;
                 System.DateTime nowTime = System.DateTime.Now;

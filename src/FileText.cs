@@ -28,16 +28,14 @@ public class FileText : MonoBehaviour {
     /// <param name="info">信息</param>
     public void CreateFile(string path, string name, string info)
     {
-        // When the saved model file exists, each of its lines is appended to info with no
-        // separator before writing.
-        if (Directory.Exists(UIViewManger.FilePath + "/" + Localization.Get("message010")))
+        if (File.Exists(UIViewManger.FilePath + "/" + Localization.Get("message010")))
         {
             // LoadFile gives null if the file cannot be opened, and the Count read below then
             // throws.
             ServerData.ModelInfo = LoadFile(UIViewManger.FilePath + "/" + Localization.Get("message010"));
             for (int i = 0; i < ServerData.ModelInfo.Count; i++)
             {
-                info = info + ServerData.ModelInfo[i];
+                info = info + "\n" + ServerData.ModelInfo[i];
             }
         }
         if (!Directory.Exists(path))

@@ -69,6 +69,7 @@ public class TargetManager : MonoBehaviour
 
     void OnBalanceno()
     {
+        isSendSubGold = false;
         UILoadingError.ShowTip(Localization.Get("error019"), Localization.Get("message011"), () =>
         {
             OnJumpRecharge();

@@ -108,6 +108,32 @@ public class ARTests : AlbumTest
     }
 
     [Fact]
+    public void TheModelRecordKeepsEveryUnlockedPageForANewLastAR()
+    {
+        Enter();
+        Unlock(Daxiang);
+        Unlock(Feiji);
+        Account.BoughtPages.Clear(); // as a backend that kept nothing: the app's own record tells the page is known
+        Do("click ButtonGroup/BtnBack", "wait 0.3", "click MainGroup/BtnStart", "wait 0.5", "target " + Daxiang, "wait 0.3");
+        Assert.DoesNotContain("UITip/", Show());
+        Assert.Equal("Daxiang(Clone)", Model(Daxiang).name);
+    }
+
+    [Fact]
+    public void AfterTooLittleGoldTheSameUnlockAsksTheServerAgain()
+    {
+        Enter();
+        Unlock(Daxiang);
+        Unlock(Feiji);
+        Unlock(Haitun);
+        Do("click UITipIcon/BtnCancel", "wait 0.3", "lost");
+        Server.GiveGold(Phone, 2);
+        Unlock(Haitun);
+        Assert.Contains(Haitun, Account.BoughtPages);
+        Assert.Equal("Haitun(Clone)", Model(Haitun).name);
+    }
+
+    [Fact]
     public void TappingTheModelPlaysItButADragDoesNot()
     {
         Enter();
@@ -229,6 +255,18 @@ public class ARTests : AlbumTest
         Assert.DoesNotContain("REC/", Show());
         Assert.Contains("UI Root/ButtonGroup/BtnCapScreen [button]", Show());
         Assert.Contains("duration=10.0", File.ReadAllText(Directory.GetFiles(Album).Single()));
+    }
+
+    [Fact]
+    public void ARecordingRenamesOnlyItsOwnClip()
+    {
+        File.WriteAllText(Path.Combine(Album, Feiji + "_101.mp4"), "older clip");
+        Enter();
+        Unlock(Daxiang);
+        Do("click BtnCapScreen", "wait 1.1", "click REC/BtnStop", "wait 2.1");
+        Assert.Empty(Engine.Errors);
+        Assert.Equal("older clip", File.ReadAllText(Path.Combine(Album, Feiji + "_101.mp4")));
+        Assert.Single(Directory.GetFiles(Album, Daxiang + "_*.mp4"));
     }
 
     [Fact]
