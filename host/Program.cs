@@ -14,7 +14,7 @@ namespace Host
         {
             string data = args.Length > 0 ? args[0] : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "colouring-book");
             if (Environment.GetEnvironmentVariable("APP_LOG") == "1") Engine.Log = Console.Error;
-            Session session = new Session(data);
+            Session session = Session.Start(data);
             string line;
             while (!session.Quit && (line = Console.ReadLine()) != null)
             {

@@ -46,6 +46,13 @@ namespace Host
             Engine.Step();
         }
 
+        /// <summary>The host's start: the backend's state is kept in DATA-FOLDER.server.json beside the data folder, then the app runs.</summary>
+        public static Session Start(string dataPath)
+        {
+            (Server ??= StandInServer.BackendServer.Start()).KeepIn(Path.TrimEndingDirectorySeparator(dataPath) + ".server.json");
+            return new Session(dataPath);
+        }
+
         public bool Quit { get { return Engine.QuitRequested; } }
 
         /// <summary>Runs the frames of the given seconds of game time.</summary>

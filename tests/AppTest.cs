@@ -20,6 +20,9 @@ public abstract class AppTest : IDisposable
     /// <summary>The app, started on first use so that a test can set the phone and the server up before.</summary>
     protected Session App { get { return session ??= new Session(DataPath); } }
 
+    /// <summary>The app started as the host starts it: the backend keeps its state in a file beside the data folder.</summary>
+    protected void StartHost() { session = Session.Start(DataPath); }
+
     protected static StandInServer.BackendServer Server { get { return StandInServer.BackendServer.Start(); } }
 
     /// <summary>Runs host commands, one a line, and returns what they printed.</summary>
@@ -49,6 +52,7 @@ public abstract class AppTest : IDisposable
     public virtual void Dispose()
     {
         if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+        File.Delete(DataPath + ".server.json");
     }
 }
 

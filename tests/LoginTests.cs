@@ -67,17 +67,17 @@ public class LoginTests : AppTest
     [Fact]
     public void EnterpriseLoginOpensTheMessagesThenTheMenu()
     {
-        Server.Register(2, Phone, "corp", "another-phone");
+        const string Corp = "13700000000";   // the enterprise account the backend holds, as the README names it
         OpenLogin();
         Do("click LoginGroup/BtnBackPersonal", "wait 0.4",
-           "type EnterpriseLoginGroup/InputAccount " + Phone, "type EnterpriseLoginGroup/InputPassword nope", "click EnterpriseLoginGroup/BtnLogin", "wait 0.4");
+           "type EnterpriseLoginGroup/InputAccount " + Corp, "type EnterpriseLoginGroup/InputPassword nope", "click EnterpriseLoginGroup/BtnLogin", "wait 0.4");
         Assert.Contains("LblError \"" + Text("error005") + "\"", Show());
 
-        Do("type EnterpriseLoginGroup/InputPassword corp", "click EnterpriseLoginGroup/BtnLogin", "wait 0.4");
+        Do("type EnterpriseLoginGroup/InputPassword company1", "click EnterpriseLoginGroup/BtnLogin", "wait 0.4");
         Assert.Contains("LblError \"" + Text("error007") + "\"", Show());
         Assert.Equal(2, ServerData.AccountType);
         Assert.True(IsOpen("MyMessageGroup"));
-        Assert.Equal(SystemInfo.deviceUniqueIdentifier, Server.FindUser(2, Phone).Imei);
+        Assert.Equal(SystemInfo.deviceUniqueIdentifier, Server.FindUser(2, Corp).Imei);
 
         Do("click MyMessageGroup/BtnBack", "wait 0.4");
         Assert.True(IsOpen("MainGroup") && !IsOpen("UserCenterGroup"), "back from the messages goes to the menu once");
@@ -143,5 +143,20 @@ public class LoginTests : AppTest
         Assert.True(IsOpen("LoginGroup"));
         Assert.False(ServerData.isLoginComplete);
         Assert.Contains("LoginGroup/InputPassword [input] \"pw1\"", Show());
+    }
+
+    [Fact]
+    public void ARestartWithTheSameDataFolderLogsInByItself()
+    {
+        StartHost();
+        OpenLogin();
+        Do("click LoginGroup/BtnOneKeyRegister", "wait 0.4",
+           "type InputPhoneNum " + Phone, "type RegisterGroup/InputPassword abc123", "type InputPasswordAgain abc123", "click BtnRegister", "wait 0.1");
+        Server.Reset();   // the host's process ends, and the backend's memory with it
+
+        StartHost();
+        OpenLogin();
+        Assert.Contains("LblError \"" + Text("error007") + "\"", Show());
+        Assert.True(IsOpen("OpenMessageGroup"));
     }
 }

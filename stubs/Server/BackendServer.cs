@@ -1,8 +1,10 @@
-// Stand-in for the app's backend server: HTTP and WebSocket on 127.0.0.1, state kept in memory.
+// Stand-in for the app's backend server: HTTP and WebSocket on 127.0.0.1, state kept in memory (the host also keeps it in a file).
 using System.Net;
 using System.Net.WebSockets;
 using System.Text;
+using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Text.Json.Serialization;
 
 namespace StandInServer
 {
@@ -39,6 +41,7 @@ namespace StandInServer
         public string Url { get; set; }
         public bool Rewarded { get; set; }        // shares only: points were given for it
 
+        [JsonIgnore]
         public int Length
         {
             get { return Data.Length; }
@@ -90,6 +93,8 @@ namespace StandInServer
         public const int UploadVideoPoints = 20;
         public const int SignInPoints = 5;
         public const int SharePoints = 5;
+        public const string EnterprisePhone = "13700000000";   // the enterprise account the backend holds from the start
+        public const string EnterprisePassword = "company1";
 
         public static readonly IReadOnlyList<Page> Pages = new List<Page>
         {
@@ -105,6 +110,8 @@ namespace StandInServer
         private HttpListener listener = new HttpListener();
         private readonly List<WebSocket> sockets = new List<WebSocket>();
         private int nextFileId;
+        private string stateFile;    // where the host keeps the state; null: in memory only (the tests' server)
+        private string savedState;
 
         // State, public for the tests and the host to read.
         public Dictionary<(int UserType, string Phone), User> Users { get; } = new Dictionary<(int UserType, string Phone), User>();
@@ -117,6 +124,7 @@ namespace StandInServer
 
         private BackendServer()
         {
+            Reset();
         }
 
         public static BackendServer Start()
@@ -175,11 +183,62 @@ namespace StandInServer
             lock (gate)
             {
                 Users.Clear();
+                Register(2, EnterprisePhone, EnterprisePassword, null);
                 Feedbacks.Clear();
                 PcLogins.Clear();
                 SocketMessages.Clear();
                 nextFileId = 0;
+                stateFile = null;
                 Now = () => DateTime.Now;
+            }
+        }
+
+        /// <summary>The state the file keeps: accounts with their files, feedback, the last file id.</summary>
+        private sealed class State
+        {
+            public List<User> Users { get; set; }
+            public List<Feedback> Feedbacks { get; set; }
+            public int NextFileId { get; set; }
+        }
+
+        private static readonly JsonSerializerOptions StateOptions = new JsonSerializerOptions { PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate };
+
+        /// <summary>
+        /// Keeps the state in a file from now on: the state becomes the file's (a fresh one when there is
+        /// no file yet) and each request that changes it writes the file again.
+        /// </summary>
+        public void KeepIn(string file)
+        {
+            lock (gate)
+            {
+                Reset();
+                stateFile = file;
+                savedState = File.Exists(file) ? File.ReadAllText(file) : null;
+                if (savedState != null)
+                {
+                    State state = JsonSerializer.Deserialize<State>(savedState, StateOptions);
+                    Users.Clear();
+                    foreach (User user in state.Users)
+                    {
+                        Users[(user.UserType, user.Phone)] = user;
+                    }
+                    Feedbacks.AddRange(state.Feedbacks);
+                    nextFileId = state.NextFileId;
+                }
+            }
+        }
+
+        private void Save()
+        {
+            if (stateFile == null)
+            {
+                return;
+            }
+            string text = JsonSerializer.Serialize(new State { Users = Users.Values.ToList(), Feedbacks = Feedbacks, NextFileId = nextFileId });
+            if (text != savedState)
+            {
+                File.WriteAllText(stateFile, text);
+                savedState = text;
             }
         }
 
@@ -274,6 +333,7 @@ namespace StandInServer
                 lock (gate)
                 {
                     reply = Route(context.Request.HttpMethod, segments, form);
+                    Save();
                 }
                 await WriteAsync(context.Response, reply);
             }
@@ -953,31 +1013,14 @@ namespace StandInServer
             return Pages.FirstOrDefault(p => p.Id == id);
         }
 
-        /// <summary>
-        /// The account named by username and usertype. The share requests send no usertype: then the
-        /// personal account of that phone is taken, else the enterprise one.
-        /// </summary>
+        /// <summary>The account named by username and usertype; none without a usertype.</summary>
         private User RequestUser(FormData form)
         {
-            string phone = form.Text("username");
-            if (form.Has("usertype"))
-            {
-                return FindUser(ParseInt(form.Text("usertype"), 1), phone);
-            }
-            return FindUser(1, phone) ?? FindUser(2, phone);
+            return FindUser(ParseInt(form.Text("usertype"), 0), form.Text("username"));
         }
 
-        /// <summary>
-        /// Registration sends the password stored before it, "" on a fresh install, and the app then
-        /// keeps the typed one. So an account with an empty password takes the first non-empty one
-        /// it is given.
-        /// </summary>
         private static bool CheckPassword(User user, string password)
         {
-            if (string.IsNullOrEmpty(user.Password) && !string.IsNullOrEmpty(password))
-            {
-                user.Password = password;
-            }
             return user.Password == password;
         }
 

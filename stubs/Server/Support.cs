@@ -1,11 +1,11 @@
-// Stand-in for the app's backend server: request forms, replies and a small PNG encoder.
-using System.IO.Compression;
+// Stand-in for the app's backend server: request forms, replies and PNG images.
 using System.Net;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Web;
+using StbImageWriteSharp;
 
 namespace StandInServer
 {
@@ -21,11 +21,6 @@ namespace StandInServer
         public IEnumerable<string> Names
         {
             get { return values.Keys; }
-        }
-
-        public bool Has(string name)
-        {
-            return values.ContainsKey(name);
         }
 
         /// <summary>The field as UTF-8 text, or "" when it was not sent.</summary>
@@ -239,11 +234,9 @@ namespace StandInServer
         }
     }
 
-    /// <summary>Writes an RGB image as a PNG file: signature, IHDR, one zlib IDAT, IEND.</summary>
+    /// <summary>PNG images, written by StbImageWriteSharp.</summary>
     public static class Png
     {
-        private static readonly uint[] CrcTable = BuildCrcTable();
-
         /// <summary>A PNG of the given size filled with one colour.</summary>
         public static byte[] Filled(int width, int height, byte red, byte green, byte blue)
         {
@@ -254,86 +247,11 @@ namespace StandInServer
                 pixels[i + 1] = green;
                 pixels[i + 2] = blue;
             }
-            return Encode(width, height, pixels);
-        }
-
-        /// <summary>Encodes rows of 8-bit RGB pixels, top row first.</summary>
-        public static byte[] Encode(int width, int height, byte[] rgb)
-        {
-            byte[] header = new byte[13];
-            WriteBigEndian(header, 0, (uint)width);
-            WriteBigEndian(header, 4, (uint)height);
-            header[8] = 8;   // bit depth
-            header[9] = 2;   // colour type: RGB
-            byte[] compressed;
-            using (MemoryStream memory = new MemoryStream())
-            {
-                using (ZLibStream zlib = new ZLibStream(memory, CompressionLevel.Optimal, true))
-                {
-                    int stride = width * 3;
-                    for (int row = 0; row < height; row++)
-                    {
-                        zlib.WriteByte(0);   // filter: none
-                        zlib.Write(rgb, row * stride, stride);
-                    }
-                }
-                compressed = memory.ToArray();
-            }
             using (MemoryStream png = new MemoryStream())
             {
-                png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-                WriteChunk(png, "IHDR", header);
-                WriteChunk(png, "IDAT", compressed);
-                WriteChunk(png, "IEND", new byte[0]);
+                new ImageWriter().WritePng(pixels, width, height, ColorComponents.RedGreenBlue, png);
                 return png.ToArray();
             }
-        }
-
-        private static void WriteChunk(Stream stream, string type, byte[] data)
-        {
-            byte[] length = new byte[4];
-            WriteBigEndian(length, 0, (uint)data.Length);
-            byte[] typeAndData = new byte[4 + data.Length];
-            Encoding.ASCII.GetBytes(type, 0, 4, typeAndData, 0);
-            Array.Copy(data, 0, typeAndData, 4, data.Length);
-            byte[] crc = new byte[4];
-            WriteBigEndian(crc, 0, Crc(typeAndData));
-            stream.Write(length);
-            stream.Write(typeAndData);
-            stream.Write(crc);
-        }
-
-        private static void WriteBigEndian(byte[] buffer, int offset, uint value)
-        {
-            buffer[offset] = (byte)(value >> 24);
-            buffer[offset + 1] = (byte)(value >> 16);
-            buffer[offset + 2] = (byte)(value >> 8);
-            buffer[offset + 3] = (byte)value;
-        }
-
-        private static uint Crc(byte[] data)
-        {
-            uint crc = 0xFFFFFFFF;
-            foreach (byte b in data)
-            {
-                crc = CrcTable[(crc ^ b) & 0xFF] ^ (crc >> 8);
-            }
-            return crc ^ 0xFFFFFFFF;
-        }
-
-        private static uint[] BuildCrcTable()
-        {
-            uint[] table = new uint[256];
-            for (uint n = 0; n < 256; n++)
-            {
-                uint c = n;
-                for (int k = 0; k < 8; k++)
-                {
-                    c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
-                }
-                table[n] = c;
-            }
-            return table;
         }
     }
 }
