@@ -12,8 +12,6 @@ namespace Host
     /// </summary>
     public static class ARScenes
     {
-        /// <summary>Where the camera looks: the 3D world, far from the UI.</summary>
-        public static readonly Vector3 World = new Vector3(0, 5000, 0);
         /// <summary>The printed page's size in world units (ImageTarget.Size).</summary>
         public static readonly Vector2 PageSize = new Vector2(10, 10);
 
@@ -231,18 +229,6 @@ namespace Host
             Widgets(root, "BtnPlay:Button,Sprite=播放");
             Place(root, "BtnPlay", -250, -520, 140, 100);
             root.Find("BtnPlay").GetComponent<UIButton>().onClick.Add(new EventDelegate(show.OnPlay));
-        }
-
-        /// <summary>Places a widget at a UI position with a touchable size.</summary>
-        static void Place(Transform root, string path, float x, float y, int width, int height)
-        {
-            Transform t = root.Find(path);
-            t.localPosition = new Vector3(x, y, 0);
-            UIWidget widget = Add<UIWidget>(t.gameObject);
-            widget.width = width;
-            widget.height = height;
-            BoxCollider box = t.GetComponent<BoxCollider>();
-            if (box != null) box.size = new Vector3(width, height, 1);
         }
     }
 }

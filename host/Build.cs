@@ -9,6 +9,9 @@ namespace Host
     /// </summary>
     static class Build
     {
+        /// <summary>Where the 3D world is: far from the UI, so rays of one camera miss the other's colliders.</summary>
+        public static readonly Vector3 World = new Vector3(0, 5000, 0);
+
         public static GameObject Node(Transform parent, string name, bool active = true)
         {
             GameObject go = new GameObject(name);
@@ -80,6 +83,18 @@ namespace Host
                 case "Widget": Add<UIWidget>(go); break;
                 default: throw new ArgumentException("unknown widget kind " + kind);
             }
+        }
+
+        /// <summary>Places a widget at a UI position with a touchable size.</summary>
+        public static void Place(Transform root, string path, float x, float y, int width, int height)
+        {
+            Transform t = root.Find(path);
+            t.localPosition = new Vector3(x, y, 0);
+            UIWidget widget = Add<UIWidget>(t.gameObject);
+            widget.width = width;
+            widget.height = height;
+            BoxCollider box = t.GetComponent<BoxCollider>();
+            if (box != null) box.size = new Vector3(width, height, 1);
         }
 
         /// <summary>A screen: its script with its viewType, and its widgets. Screens start closed.</summary>

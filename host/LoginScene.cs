@@ -158,10 +158,13 @@ namespace Host
             });
             Engine.RegisterPrefab("UI/UIUpLoading", () => Prefab("UIUpLoading", "Label:Label=上传中", "LblIndex:Label", "Slider:Slider"));
             Engine.RegisterPrefab("UI/UIDownLoading", () => Prefab("UIDownLoading", "Label:Label=下载中", "Slider:Slider"));
-            Engine.RegisterPrefab("UI/Loading", () => Prefab("Loading", "Label:Label=加载中…"));
+            Engine.RegisterPrefab("UI/Loading", Loading);
             Engine.RegisterPrefab("UI/RewardTip", () => Prefab("RewardTip",
                 "Label:Label=注册成功，金币已送到您的账户", "BtnLook:Button=查看", "BtnClose:Button=关闭"));
         }
+
+        /// <summary>The loading notice, which the scripts load as UI/Loading and as Loading.</summary>
+        public static GameObject Loading() { return Prefab("Loading", "Label:Label=加载中…"); }
 
         static readonly string[] TipSpecs = { "LblTitle:Label", "LblError:Label", "BtnOk:Button=确定", "BtnCancel:Button=取消" };
 

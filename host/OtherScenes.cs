@@ -16,10 +16,8 @@ namespace Host
     {
         /// <summary>The cartoon's length: its placeholder file says so to the video player stand-in.</summary>
         public const int CartoonSeconds = 12;
-        /// <summary>Where the 3D world is: far from the UI, so rays of one camera miss the other's colliders.</summary>
-        public static readonly Vector3 World = new Vector3(0, 5000, 0);
-        const string ServerHost = "127.0.0.1";
-        const int ServerPort = 48080;
+        /// <summary>The server stand-in's address.</summary>
+        static readonly System.Uri Server = new System.Uri(StandInServer.BackendServer.Prefix);
 
         public static void Register()
         {
@@ -28,18 +26,6 @@ namespace Host
             // Only MainManager loads it and no script says what it holds.
             Engine.RegisterScene("AR", () => { });
             RegisterPrefabs();
-        }
-
-        /// <summary>Places a widget at a UI position with a touchable size.</summary>
-        static void Place(Transform root, string path, float x, float y, int width, int height)
-        {
-            Transform t = root.Find(path);
-            t.localPosition = new Vector3(x, y, 0);
-            Add<UIWidget>(t.gameObject);
-            t.GetComponent<UIWidget>().width = width;
-            t.GetComponent<UIWidget>().height = height;
-            BoxCollider box = t.GetComponent<BoxCollider>();
-            if (box != null) box.size = new Vector3(width, height, 1);
         }
 
         static void BuildAnimation()
@@ -112,7 +98,7 @@ namespace Host
                 item.AddComponent<BoxCollider>();
                 return item;
             });
-            Engine.RegisterPrefab("Loading", () => Prefab("Loading", "Label:Label=加载中…"));
+            Engine.RegisterPrefab("Loading", LoginScene.Loading);
             System.Func<GameObject> messageBox = () => Prefab("MessageBox", "ContentLabel:Label", "OKButton:Button=确定");
             Engine.RegisterPrefab("MessageBox", messageBox);
             Engine.RegisterPrefab("Prefabs/UITip/MessageBox", messageBox);
@@ -210,8 +196,8 @@ namespace Host
         public static NetWorkStart NetWorkStartObject()
         {
             NetWorkStart net = Node(null, "NetWorkStart", false).AddComponent<NetWorkStart>();
-            net.mServerIp = ServerHost;
-            net.mServerPort = ServerPort;
+            net.mServerIp = Server.Host;
+            net.mServerPort = Server.Port;
             return Wake(net);
         }
 
@@ -219,8 +205,8 @@ namespace Host
         public static WebSocketManager WebSocketManagerObject()
         {
             WebSocketManager client = Node(null, "WebSocketManager", false).AddComponent<WebSocketManager>();
-            client.mServerIp = ServerHost;
-            client.mServerPort = ServerPort;
+            client.mServerIp = Server.Host;
+            client.mServerPort = Server.Port;
             return Wake(client);
         }
 
@@ -228,7 +214,7 @@ namespace Host
         public static LoadServerData LoadServerDataObject()
         {
             LoadServerData data = Node(null, "LoadServerData", false).AddComponent<LoadServerData>();
-            string bundles = "http://" + ServerHost + ":" + ServerPort + "/Bundles/";
+            string bundles = StandInServer.BackendServer.Prefix + "Bundles/";
             data.imageDataUrl = bundles + "imagesURL.txt";
             data.modelDataUrl = bundles + "modelURL.txt";
             data.versionUrl = bundles + "versionUrl.txt";

@@ -48,9 +48,6 @@ namespace Host
 
         public bool Quit { get { return Engine.QuitRequested; } }
 
-        /// <summary>Runs the frames of the given seconds of game time.</summary>
-        public void Wait(float seconds) { Engine.Run(seconds); }
-
         static List<(FieldInfo Field, object Value)> initialStatics;
 
         /// <summary>The app's static fields start as a new process has them: the values their initialisers gave.</summary>
@@ -139,6 +136,10 @@ namespace Host
                         || !float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float b)) return "usage: " + words[0] + " X Y\n";
                     output.Append(words[0] == "tap" ? Tap(a, b) : Drag(a, b));
                     break;
+                case "pinch":
+                    if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float factor) || factor <= 0) return "usage: pinch FACTOR\n";
+                    output.Append(Pinch(factor));
+                    break;
                 case "scene":
                     output.AppendLine("scene " + Engine.ActiveSceneName);
                     break;
@@ -190,7 +191,7 @@ namespace Host
         static string Camera(string file)
         {
             if (!File.Exists(file)) return "no such file: " + file + "\n";
-            Texture2D image = new Texture2D(2, 2);
+            Texture2D image = new Texture2D(2, 2) { name = Path.GetFileName(file) };
             if (!image.LoadImage(File.ReadAllBytes(file))) return "not a PNG: " + file + "\n";
             Engine.ScreenImage = image;
             return "";
@@ -230,22 +231,46 @@ namespace Host
         /// <summary>A finger pressed where it last touched, moved by (dx, dy) pixels over a third of a second, and lifted.</summary>
         string Drag(float dx, float dy)
         {
-            const int steps = 10;
-            Input.mousePosition = lastPoint;
-            GameObject go = TouchedObject(lastPoint);
+            Vector2 delta = new Vector2(dx / Steps, dy / Steps);
+            return Gesture(lastPoint, i =>
+            {
+                lastPoint += (Vector3)delta;
+                Input.mousePosition = lastPoint;
+                Input.SetAxis("Mouse X", delta.x * 0.1f);
+                Input.SetAxis("Mouse Y", delta.y * 0.1f);
+                return delta;
+            });
+        }
+
+        /// <summary>Two fingers at the middle of the screen, 200 pixels apart, moved until they are factor times as far apart, and lifted.</summary>
+        string Pinch(float factor)
+        {
+            Vector3 middle = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+            string said = Gesture(middle, i =>
+            {
+                float half = 100 * (1 + (factor - 1) * i / Steps);
+                Input.touches = new[] { new Touch { position = new Vector2(middle.x, middle.y - half) }, new Touch { position = new Vector2(middle.x, middle.y + half), fingerId = 1 } };
+                return new Vector2(0, 0);
+            });
+            Input.touches = new Touch[0];
+            return said;
+        }
+
+        const int Steps = 10;
+
+        /// <summary>Fingers pressed at a point, moved in ten steps over a third of a second (move sets step i's fingers and gives the drag), and lifted.</summary>
+        static string Gesture(Vector3 at, Func<int, Vector2> move)
+        {
+            Input.mousePosition = at;
+            GameObject go = TouchedObject(at);
             Input.SetMouseButton(true);
             go?.SendMessage("OnPress", true);
             go?.SendMessage("OnDragStart");
             Engine.Step();
-            for (int i = 0; i < steps; i++)
+            for (int i = 1; i <= Steps; i++)
             {
-                Vector2 delta = new Vector2(dx / steps, dy / steps);
-                lastPoint += (Vector3)delta;
-                Input.mousePosition = lastPoint;
                 Input.SetMouseButton(true);
-                Input.SetAxis("Mouse X", delta.x * 0.1f);
-                Input.SetAxis("Mouse Y", delta.y * 0.1f);
-                go?.SendMessage("OnDrag", delta);
+                go?.SendMessage("OnDrag", move(i));
                 Engine.Step();
             }
             Input.SetMouseButton(false);
@@ -295,8 +320,8 @@ namespace Host
         {
             for (Transform t = go.transform; t != null; t = t.parent)
             {
-                UIRect rect = t.GetComponent<UIRect>();
-                if (rect != null && rect.alpha <= 0.001f) return false;
+                UIWidget widget = t.GetComponent<UIWidget>();
+                if (widget != null && widget.alpha <= 0.001f) return false;
             }
             return true;
         }
@@ -317,12 +342,25 @@ namespace Host
             UITexture texture = go.GetComponent<UITexture>();
             if (texture != null && texture.mainTexture != null) s.Append(" [picture " + texture.mainTexture.name + "]");
             Animator animator = go.GetComponent<Animator>();
-            if (animator != null) s.Append(" [model, animation " + animator.CurrentState + "]");
+            if (animator != null)
+            {
+                s.Append(" [model, animation " + animator.CurrentState + "] scale " + go.transform.lossyScale.x.ToString("0.00", CultureInfo.InvariantCulture) + " turn " + Angles(go.transform.eulerAngles));
+                foreach (Roate part in go.GetComponentsInChildren<Roate>())
+                {
+                    if (part.enabled) s.Append(", " + part.name + " turn " + Angles(part.transform.localEulerAngles));
+                }
+            }
+            EasyAR.CameraDeviceBaseBehaviour device = go.GetComponent<EasyAR.CameraDeviceBaseBehaviour>();
+            if (device != null) s.Append(" [" + device.CameraDeviceType.ToString().ToLowerInvariant() + " camera]");
+            if (go.GetComponent<ModelUV>() != null && go.GetComponent<Renderer>().material.mainTexture is Texture shown) s.Append(" [texture " + shown.name + "]");
             ParticleSystem particles = go.GetComponent<ParticleSystem>();
             if (particles != null && particles.isPlaying) s.Append(" [particles playing]");
             EasyAR.VideoPlayerBaseBehaviour video = go.GetComponent<EasyAR.VideoPlayerBaseBehaviour>();
             if (video != null && video.IsOpen) s.Append(" [video " + Path.GetFileName(video.Path) + (video.IsPlaying ? " playing " : " paused ") + video.Position.ToString("0.0", CultureInfo.InvariantCulture) + "/" + video.Length.ToString("0.#", CultureInfo.InvariantCulture) + " s]");
             return s.ToString();
         }
+
+        /// <summary>Euler angles in whole degrees, 0 to 359.</summary>
+        static string Angles(Vector3 e) { return "(" + string.Join(", ", new[] { e.x, e.y, e.z }.Select(a => (int)Math.Round(a) % 360)) + ")"; }
     }
 }

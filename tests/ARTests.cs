@@ -251,12 +251,11 @@ public class ARTests : AlbumTest
     public void TheCameraButtonSwitchesBetweenBackAndFrontCamera()
     {
         Enter();
-        CameraDeviceBehaviour device = ARBuilder.Instance.CameraDeviceBehaviours[0];
         Do("click BtnCameraChange");
-        Assert.Equal(CameraDevice.Device.Back, device.CameraDeviceType);
+        Assert.Contains("ARCamera [back camera]", Show());
         Do("click BtnCameraChange");
-        Assert.Equal(CameraDevice.Device.Front, device.CameraDeviceType);
-        Assert.True(device.IsOpen);
+        Assert.Contains("ARCamera [front camera]", Show());
+        Assert.True(ARBuilder.Instance.CameraDeviceBehaviours[0].IsOpen);
     }
 
     [Fact]
@@ -269,13 +268,10 @@ public class ARTests : AlbumTest
         Assert.NotEqual(0f, pages.eulerAngles.y);
         Assert.Equal(0f, pages.eulerAngles.x, 3);
 
-        Input.touches = new[] { new Touch { position = new Vector2(200, 600) }, new Touch { position = new Vector2(500, 600), fingerId = 1 } };
-        Do("drag 10 0");
-        Assert.Equal(1.05f, pages.localScale.x, 3);
-        Input.touches = new[] { new Touch { position = new Vector2(300, 600) }, new Touch { position = new Vector2(400, 600), fingerId = 1 } };
-        Do("drag 10 0");
-        Input.touches = new Touch[0];
-        Assert.Equal(1f, pages.localScale.x, 3);
+        Do("pinch 2");
+        Assert.Contains("] scale 1.50 turn", Show());
+        Do("pinch 0.5");
+        Assert.Contains("] scale 1.00 turn", Show());
     }
 
     [Fact]

@@ -423,10 +423,10 @@ public class OtherTests : AppTest
         color.PosColor(new Vector2(12, 34));
         UISprite marker = color.parent.GetChild(0).GetComponent<UISprite>();
         Assert.Equal((1, 1, int.MaxValue, Color.green, new Vector3(12, 34, 0)), (marker.width, marker.height, marker.depth, marker.color, marker.transform.localPosition));
+        Do("wait 0.16");
+        Assert.True(marker.alpha < 0.2f, "the marker fades");
         Do("wait 0.1");
-        Assert.True(marker.alpha < 1f);
-        Do("wait 0.2");
-        Assert.True(marker.alpha < 1f && marker.gameObject.activeSelf, "the marker keeps blinking");
+        Assert.True(marker.alpha > 0.5f, "the marker blinks: it is seen again after it faded");
 
         UIViewport viewport = OtherScenes.Viewport(UICamera.currentCamera, new Vector3(-260, 440, 0), new Vector3(100, -200, 0));
         Do("wait 0.03");

@@ -11,7 +11,7 @@ namespace EasyAR
 {
     public class CameraDevice
     {
-        public enum Device { Default, Back, Front }
+        public enum Device { Back, Front }
     }
 
     public class CameraDeviceBaseBehaviour : MonoBehaviour
@@ -58,7 +58,7 @@ namespace EasyAR
         public Vector2 Size { get; set; }
     }
 
-    public enum StorageType { App, Assets, Absolute }
+    public enum StorageType { Absolute }
 
     /// <summary>A picture target: raises TargetFound and TargetLost when the camera sees or loses its page.</summary>
     public class ImageTargetBaseBehaviour : MonoBehaviour
@@ -164,7 +164,7 @@ namespace EasyAR
 
     public class VideoPlayer
     {
-        public enum VideoType { Normal, TransparentSideBySide, TransparentTopAndBottom, Common }
+        public enum VideoType { Normal, Common }
     }
 
     /// <summary>
@@ -173,7 +173,7 @@ namespace EasyAR
     /// </summary>
     public class VideoPlayerBaseBehaviour : MonoBehaviour
     {
-        public enum ScaleMode { None, FitWithAspectRatio, FitWithinScreen, FitToWidth, FitToHeight, StretchToFill }
+        public enum ScaleMode { FitWithinScreen, StretchToFill }
 
         public StorageType Storage { get; set; }
         public string Path { get; set; }

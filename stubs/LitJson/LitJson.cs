@@ -26,7 +26,7 @@ namespace LitJson
             {
                 if (node is JsonArray array) return array.Count;
                 if (node is JsonObject obj) return obj.Count;
-                throw new InvalidOperationException("Instance of JsonData is not a list or a dictionary");
+                throw new InvalidOperationException("no count: " + node.ToJsonString());
             }
         }
 
@@ -34,7 +34,7 @@ namespace LitJson
         {
             get
             {
-                if (!(node is JsonArray array)) throw new InvalidOperationException("Instance of JsonData is not a list");
+                if (!(node is JsonArray array)) throw new InvalidOperationException("not an array: " + node.ToJsonString());
                 return Wrap(array[index]);
             }
         }
@@ -43,23 +43,19 @@ namespace LitJson
         {
             get
             {
-                if (!(node is JsonObject obj)) throw new InvalidOperationException("Instance of JsonData is not a dictionary");
-                if (!obj.TryGetPropertyValue(prop_name, out JsonNode value)) throw new KeyNotFoundException("The given key '" + prop_name + "' was not present in the dictionary.");
+                if (!(node is JsonObject obj)) throw new InvalidOperationException("not an object: " + node.ToJsonString());
+                if (!obj.TryGetPropertyValue(prop_name, out JsonNode value)) throw new KeyNotFoundException("no " + prop_name + " in " + node.ToJsonString());
                 return Wrap(value);
             }
         }
 
         internal static JsonData Wrap(JsonNode value) { return value == null ? null : new JsonData(value); }
 
-        internal JsonNode Node { get { return node; } }
-
         public string ToJson() { return node.ToJsonString(); }
 
         public override string ToString()
         {
             if (node is JsonValue value && value.GetValueKind() == JsonValueKind.String) return value.GetValue<string>();
-            if (node is JsonArray) return "JsonData array";
-            if (node is JsonObject) return "JsonData object";
             return node.ToJsonString();
         }
     }
@@ -68,14 +64,12 @@ namespace LitJson
     {
         public static JsonData ToObject(string json) { return JsonData.Wrap(Parse(json)); }
 
-        public static T ToObject<T>(string json) { return (T)Convert(Parse(json), typeof(T)); }
-
-        public static T ToObject<T>(string json, bool ignored) { return ToObject<T>(json); }
+        public static T ToObject<T>(string json, bool ignored) { return (T)Convert(Parse(json), typeof(T)); }
 
         static JsonNode Parse(string json)
         {
             try { return JsonNode.Parse(json); }
-            catch (System.Text.Json.JsonException e) { throw new JsonException("Invalid JSON: " + e.Message); }
+            catch (System.Text.Json.JsonException e) { throw new JsonException("not JSON: " + e.Message); }
         }
 
         static object Convert(JsonNode node, Type type)
@@ -83,7 +77,7 @@ namespace LitJson
             if (type == typeof(JsonData)) return JsonData.Wrap(node);
             if (node == null)
             {
-                if (type.IsValueType) throw new JsonException("Can't assign null to an instance of type " + type);
+                if (type.IsValueType) throw new JsonException("null for a " + type);
                 return null;
             }
             if (node is JsonValue value)
@@ -91,12 +85,12 @@ namespace LitJson
                 JsonElement e = value.GetValue<JsonElement>();
                 if (type == typeof(string))
                 {
-                    if (e.ValueKind != JsonValueKind.String) throw new JsonException("Can't assign value '" + e + "' to type string");
+                    if (e.ValueKind != JsonValueKind.String) throw new JsonException(e + " for a string");
                     return e.GetString();
                 }
                 if (e.ValueKind == JsonValueKind.Number && (type == typeof(int) || type == typeof(short) || type == typeof(long)))
                 {
-                    if (!e.TryGetInt64(out long l)) throw new JsonException("Can't assign value '" + e + "' to type " + type);
+                    if (!e.TryGetInt64(out long l)) throw new JsonException(e + " for a " + type);
                     return System.Convert.ChangeType(l, type, CultureInfo.InvariantCulture);
                 }
                 if (e.ValueKind == JsonValueKind.Number && (type == typeof(double) || type == typeof(float)))
@@ -104,7 +98,7 @@ namespace LitJson
                     return System.Convert.ChangeType(e.GetDouble(), type, CultureInfo.InvariantCulture);
                 }
                 if ((e.ValueKind == JsonValueKind.True || e.ValueKind == JsonValueKind.False) && type == typeof(bool)) return e.GetBoolean();
-                throw new JsonException("Can't assign value '" + e + "' to type " + type);
+                throw new JsonException(e + " for a " + type);
             }
             if (node is JsonObject obj && !type.IsValueType && type != typeof(string))
             {
@@ -122,7 +116,7 @@ namespace LitJson
                 }
                 return result;
             }
-            throw new JsonException("Can't map JSON " + node.ToJsonString() + " to type " + type);
+            throw new JsonException(node.ToJsonString() + " for a " + type);
         }
     }
 }

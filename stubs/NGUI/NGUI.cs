@@ -69,13 +69,9 @@ public static class Localization
     }
 }
 
-public class UIRect : MonoBehaviour
+public class UIWidget : MonoBehaviour
 {
     public float alpha = 1f;
-}
-
-public class UIWidget : UIRect
-{
     public Color color = Color.white;
     public int width = 100;
     public int height = 100;
@@ -86,14 +82,13 @@ public class UIAtlas : MonoBehaviour { }
 
 public abstract class UIBasicSprite : UIWidget
 {
-    public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
+    public enum Type { Simple }
 
     public Type type { get; set; }
 }
 
 public class UISprite : UIBasicSprite
 {
-    public UIAtlas atlas;
     public string spriteName { get; set; }
 }
 
@@ -107,16 +102,10 @@ public class UILabel : UIWidget
     public string text { get; set; } = "";
 }
 
-public class UIWidgetContainer : MonoBehaviour { }
-
-public class UIButtonColor : UIWidgetContainer
+/// <summary>Runs its onClick list on NGUI's OnClick message while it is enabled.</summary>
+public class UIButton : MonoBehaviour
 {
     public Color defaultColor { get; set; } = Color.white;
-}
-
-/// <summary>Runs its onClick list on NGUI's OnClick message while it is enabled.</summary>
-public class UIButton : UIButtonColor
-{
     public List<EventDelegate> onClick = new List<EventDelegate>();
     bool isEnabledValue = true;
 
@@ -149,7 +138,7 @@ public class UIInput : MonoBehaviour
     }
 }
 
-public class UIProgressBar : UIWidgetContainer
+public class UISlider : MonoBehaviour
 {
     float valueAmount;
 
@@ -160,10 +149,8 @@ public class UIProgressBar : UIWidgetContainer
     }
 }
 
-public class UISlider : UIProgressBar { }
-
 /// <summary>Lays its children out in a row (or column) of cells, in child order.</summary>
-public class UIGrid : UIWidgetContainer
+public class UIGrid : MonoBehaviour
 {
     public enum Arrangement { Horizontal, Vertical }
 
@@ -249,16 +236,15 @@ public class UIEventListener : MonoBehaviour
     void OnDragEnd() { onDragEnd?.Invoke(gameObject); }
 }
 
-/// <summary>The UI camera; fallThrough receives the touches that no widget takes.</summary>
+/// <summary>The UI camera: the one the touches come through.</summary>
 public class UICamera : MonoBehaviour
 {
     public static Camera currentCamera;
-    public static GameObject fallThrough;
 }
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style { Once, Loop, PingPong }
+    public enum Style { Once, Loop }
 
     public Style style = Style.Once;
     public float duration = 1f;
@@ -267,29 +253,23 @@ public abstract class UITweener : MonoBehaviour
     float factor;
     float delayLeft;
     bool delayCounting;
-    bool forward = true;
 
-    public float tweenFactor { get { return factor; } }
-
-    public void PlayForward() { Play(true); }
-    public void PlayReverse() { Play(false); }
-
-    void Play(bool forwards)
+    public void PlayForward()
     {
-        forward = forwards;
         delayCounting = false;
         enabled = true;
     }
 
     public void ResetToBeginning()
     {
-        factor = forward ? 0f : 1f;
+        factor = 0f;
         delayCounting = false;
         Sample(factor);
     }
 
     void Start() { Sample(factor); }
 
+    /// <summary>Once goes from 0 to 1 and finishes; Loop starts again from 0 each time it reaches 1.</summary>
     void Update()
     {
         if (!delayCounting)
@@ -302,23 +282,9 @@ public abstract class UITweener : MonoBehaviour
             delayLeft -= Time.deltaTime;
             return;
         }
-        float step = duration > 0f ? Time.deltaTime / duration : 1f;
-        factor += forward ? step : -step;
-        bool finished = false;
-        if (style == Style.Loop && (factor > 1f || factor < 0f))
-        {
-            factor = forward ? factor - 1f : factor + 1f;
-        }
-        else if (style == Style.PingPong && (factor > 1f || factor < 0f))
-        {
-            forward = !forward;
-            factor = Math.Clamp(factor, 0f, 1f);
-        }
-        else if (factor >= 1f || factor <= 0f)
-        {
-            factor = Math.Clamp(factor, 0f, 1f);
-            finished = true;
-        }
+        factor += duration > 0f ? Time.deltaTime / duration : 1f;
+        bool finished = factor >= 1f && style == Style.Once;
+        if (factor >= 1f) factor = finished ? 1f : factor - 1f;
         Sample(factor);
         if (finished)
         {
@@ -338,12 +304,12 @@ public class TweenPosition : UITweener
     protected override void Sample(float t) { transform.localPosition = from + (to - from) * t; }
 }
 
+/// <summary>Grows (or shrinks) from its from scale to its own size, one.</summary>
 public class TweenScale : UITweener
 {
     public Vector3 from = Vector3.one;
-    public Vector3 to = Vector3.one;
 
-    protected override void Sample(float t) { transform.localScale = from + (to - from) * t; }
+    protected override void Sample(float t) { transform.localScale = Vector3.Lerp(from, Vector3.one, t); }
 }
 
 public class TweenAlpha : UITweener
@@ -353,22 +319,21 @@ public class TweenAlpha : UITweener
 
     protected override void Sample(float t)
     {
-        UIRect rect = GetComponent<UIRect>();
-        if (rect != null) rect.alpha = from + (to - from) * t;
+        UIWidget widget = GetComponent<UIWidget>();
+        if (widget != null) widget.alpha = from + (to - from) * t;
     }
 }
 
+/// <summary>Moves and scales from where it is towards its to transform.</summary>
 public class TweenTransform : UITweener
 {
-    public Transform from;
     public Transform to;
 
     protected override void Sample(float t)
     {
-        Transform start = from != null ? from : transform;
         if (to == null) return;
-        transform.position = Vector3.Lerp(start.position, to.position, t);
-        transform.localScale = Vector3.Lerp(start.localScale, to.localScale, t);
+        transform.position = Vector3.Lerp(transform.position, to.position, t);
+        transform.localScale = Vector3.Lerp(transform.localScale, to.localScale, t);
     }
 }
 
@@ -394,7 +359,6 @@ public static class NGUITools
         GameObject child = new GameObject("Sprite");
         child.transform.SetParent(go.transform, false);
         UISprite sprite = child.AddComponent<UISprite>();
-        sprite.atlas = atlas;
         sprite.spriteName = spriteName;
         sprite.depth = depth;
         return sprite;

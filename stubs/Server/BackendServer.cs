@@ -112,9 +112,6 @@ namespace StandInServer
         public List<PcLogin> PcLogins { get; } = new List<PcLogin>();
         public List<(string Path, string Text)> SocketMessages { get; } = new List<(string Path, string Text)>();
 
-        /// <summary>The clock used for sign-in days; tests may replace it.</summary>
-        public Func<DateTime> Now { get; set; } = () => DateTime.Now;
-
         private BackendServer()
         {
         }
@@ -179,7 +176,6 @@ namespace StandInServer
                 PcLogins.Clear();
                 SocketMessages.Clear();
                 nextFileId = 0;
-                Now = () => DateTime.Now;
             }
         }
 
@@ -608,7 +604,7 @@ namespace StandInServer
             {
                 return Error(18);
             }
-            DateTime today = Now().Date;
+            DateTime today = DateTime.Today;
             bool consecutive = user.LastSignIn.HasValue && user.LastSignIn.Value == today.AddDays(-1) && user.SignInDays < 7;
             user.SignInDays = consecutive ? user.SignInDays + 1 : 1;
             user.LastSignIn = today;
@@ -997,7 +993,7 @@ namespace StandInServer
 
         private bool SignedInToday(User user)
         {
-            return user.LastSignIn.HasValue && user.LastSignIn.Value == Now().Date;
+            return user.LastSignIn.HasValue && user.LastSignIn.Value == DateTime.Today;
         }
 
         /// <summary>Points raise the level: 100 for level 1, 300 for 2, 1000 for 3.</summary>

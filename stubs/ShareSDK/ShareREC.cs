@@ -1,7 +1,6 @@
 // Stand-in for the ShareREC screen recorder (cn.sharerec): StartRecorder marks the game time and
 // StopRecorder writes a small clip file (*.mp4) of that length into the recorder's video folder.
 using System;
-using System.Collections;
 using System.IO;
 using UnityEngine.StandIn;
 
@@ -14,8 +13,6 @@ namespace cn.sharerec
         public static OnReturnFromShareHandler OnReturnFromShareHandler;
         /// <summary>The folder the recorder saves into: its cache folder under the app's package.</summary>
         public static Func<string> VideoFolder = () => Path.Combine(UnityEngine.Application.persistentDataPath, "videoes");
-        public static readonly Hashtable CustomAttrs = new Hashtable();
-        public static string Text { get; private set; }
         static float startTime = -1;
 
         public static void StartRecorder() { startTime = Engine.Time; }
@@ -31,8 +28,9 @@ namespace cn.sharerec
             File.WriteAllText(file, "clip duration=" + length.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture));
         }
 
-        public static void SetText(string text) { Text = text; }
-        public static void AddCustomAttr(string key, string value) { CustomAttrs[key] = value; }
+        // The clip's caption and attributes go with a share of it, which the stand-in does not make.
+        public static void SetText(string text) { }
+        public static void AddCustomAttr(string key, string value) { }
         public static void ShowShare() { OnReturnFromShareHandler?.Invoke(); }
     }
 }

@@ -7,9 +7,9 @@ using UnityEngine;
 
 namespace cn.sharesdk.unity3d
 {
-    public enum PlatformType { SinaWeibo = 1, QZone = 6, WeChatSession = 22, WeChatTimeline = 23, QQ = 24, Email = 18 }
+    public enum PlatformType { SinaWeibo, QZone, WeChatSession, WeChatTimeline, QQ, Email }
 
-    public enum ResponseState { Begin, Success, Fail, Cancel }
+    public enum ResponseState { Success, Fail, Cancel }
 
     public class ShareSDK : MonoBehaviour
     {

@@ -1,25 +1,15 @@
-// Stand-in for the UniWebView plug-in: Load does a real GET of the url and raises OnLoadComplete;
-// Show, Hide and the insets keep their state so the host can tell which page is on screen.
+// Stand-in for the UniWebView plug-in: Load does a real GET of the url and keeps the page it got;
+// Show and Hide keep their state so the host can tell which page is on screen.
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.StandIn;
 
+/// <summary>The margins of the page on the screen; the stand-in draws no page, so it keeps none.</summary>
 public class UniWebViewEdgeInsets
 {
-    public int top;
-    public int left;
-    public int bottom;
-    public int right;
-
-    public UniWebViewEdgeInsets(int aTop, int aLeft, int aBottom, int aRight)
-    {
-        top = aTop;
-        left = aLeft;
-        bottom = aBottom;
-        right = aRight;
-    }
+    public UniWebViewEdgeInsets(int top, int left, int bottom, int right) { }
 }
 
 public class UniWebView : MonoBehaviour
@@ -27,11 +17,8 @@ public class UniWebView : MonoBehaviour
     static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
     Task<string> loading;
 
-    public delegate void LoadCompleteDelegate(UniWebView webView, bool success, string errorMessage);
-    public event LoadCompleteDelegate OnLoadComplete;
-
     public string url { get; set; }
-    public UniWebViewEdgeInsets insets { get; set; } = new UniWebViewEdgeInsets(0, 0, 0, 0);
+    public UniWebViewEdgeInsets insets { get; set; }
     public bool Shown { get; private set; }
     /// <summary>The page the last load got, or null while it loads or when it failed.</summary>
     public string Content { get; private set; }
@@ -57,9 +44,7 @@ public class UniWebView : MonoBehaviour
     void Update()
     {
         if (loading == null || !loading.IsCompleted) return;
-        Task<string> done = loading;
+        if (loading.IsCompletedSuccessfully) Content = loading.Result;
         loading = null;
-        if (done.IsCompletedSuccessfully) Content = done.Result;
-        OnLoadComplete?.Invoke(this, done.IsCompletedSuccessfully, done.Exception?.InnerException?.Message);
     }
 }

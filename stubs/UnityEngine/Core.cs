@@ -41,7 +41,6 @@ namespace UnityEngine
         public override string ToString() { return IsNull(this) ? "null" : name + " (" + GetType().Name + ")"; }
 
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
-        public static void Destroy(Object obj, float t) { Engine.Destroy(obj); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
         public static Object Instantiate(Object original) { return Cloner.Clone(original); }
@@ -54,8 +53,6 @@ namespace UnityEngine
         [NonSerialized] internal bool activeSelfValue = true;
         [NonSerialized] internal bool isAsset;
         [NonSerialized] Transform transformValue;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -94,8 +91,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public void SetActive(bool value)
         {
             if (activeSelfValue == value) return;
@@ -111,10 +106,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type need in new[] { req.m_Type0, req.m_Type1 })
-                {
-                    if (need != null && GetComponent(need) == null) AddComponent(need);
-                }
+                if (GetComponent(req.needed) == null) AddComponent(req.needed);
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObjectValue = this;
@@ -144,29 +136,22 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        /// <summary>The components of this object and its active children.</summary>
+        public T[] GetComponentsInChildren<T>()
         {
             List<T> list = new List<T>();
-            Collect(this, list, includeInactive);
+            Collect(this, list);
             return list.ToArray();
         }
 
-        static void Collect<T>(GameObject go, List<T> list, bool includeInactive)
+        static void Collect<T>(GameObject go, List<T> list)
         {
-            if (!includeInactive && !go.activeSelfValue) return;
+            if (!go.activeSelfValue) return;
             foreach (Component c in go.components)
             {
                 if (!c.destroyed && c is T t) list.Add(t);
             }
-            foreach (Transform child in go.transformValue.children) Collect(child.gameObjectValue, list, includeInactive);
+            foreach (Transform child in go.transformValue.children) Collect(child.gameObjectValue, list);
         }
 
         public T GetComponentInParent<T>()
@@ -231,14 +216,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObjectValue.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return gameObjectValue.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return gameObjectValue.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectValue.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObjectValue.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName) { gameObjectValue.SendMessage(methodName); }
-        public bool CompareTag(string t) { return gameObjectValue.tag == t; }
     }
 
     public class Behaviour : Component
@@ -255,14 +233,11 @@ namespace UnityEngine
                 Engine.EnabledChanged(this);
             }
         }
-
-        public bool isActiveAndEnabled { get { return enabledValue && gameObjectValue.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -340,8 +315,6 @@ namespace UnityEngine
             list.Insert(Math.Clamp(index, 0, list.Count), this);
         }
 
-        public int GetSiblingIndex() { return parentValue != null ? parentValue.children.IndexOf(this) : 0; }
-
         public Quaternion rotation
         {
             get { return parentValue == null ? localRotation : parentValue.rotation * localRotation; }
@@ -372,8 +345,6 @@ namespace UnityEngine
         }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -387,8 +358,6 @@ namespace UnityEngine
             Vector3 v = localRotation.inverse * (inParent - localPosition);
             return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
         }
-
-        public Vector3 InverseTransformDirection(Vector3 d) { return rotation.inverse * d; }
 
         public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 
@@ -409,8 +378,6 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = localRotation * q;
             else rotation = q * rotation;
         }
-
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 
         public void Translate(Vector3 translation, Space relativeTo)
         {

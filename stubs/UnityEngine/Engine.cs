@@ -37,7 +37,6 @@ namespace UnityEngine.StandIn
         public static int FrameCount { get; private set; }
         public static float Time { get; private set; }
         public static bool QuitRequested { get; set; }
-        public static event Action<string> SceneLoaded;
         /// <summary>What the camera sees: the screen that ReadPixels and Render copy.</summary>
         public static Texture2D ScreenImage;
 
@@ -96,7 +95,7 @@ namespace UnityEngine.StandIn
         {
             if (!sceneBuilders.ContainsKey(name))
             {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+                Debug.LogError("no scene " + name + " is registered");
                 return;
             }
             pendingScene = name;
@@ -107,7 +106,7 @@ namespace UnityEngine.StandIn
             AsyncOperation op = new AsyncOperation(name);
             if (!sceneBuilders.ContainsKey(name))
             {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+                Debug.LogError("no scene " + name + " is registered");
                 return op;
             }
             asyncOperations.Add(op);
@@ -128,7 +127,6 @@ namespace UnityEngine.StandIn
             {
                 if (go.activeInHierarchy) Activate(go);
             }
-            SceneLoaded?.Invoke(name);
         }
 
         /// <summary>Runs one frame.</summary>
@@ -228,8 +226,6 @@ namespace UnityEngine.StandIn
             list.Add(go);
             foreach (Transform child in go.transform.children.ToArray()) AddTree(child.gameObject, list);
         }
-
-        public static IReadOnlyList<GameObject> Roots { get { return roots; } }
 
         public static string PathOf(GameObject go)
         {
@@ -421,7 +417,7 @@ namespace UnityEngine.StandIn
             if (routine == null) throw new NullReferenceException("routine is null");
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError(owner.name + " is inactive: no coroutine starts on it");
                 return null;
             }
             Coroutine co = new Coroutine(owner, routine);
@@ -496,7 +492,7 @@ namespace UnityEngine.StandIn
     {
         internal static Object Clone(Object original)
         {
-            if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (Object.IsNull(original)) throw new ArgumentException("nothing to instantiate");
             if (original is Component comp)
             {
                 GameObject goClone = (GameObject)Clone(comp.gameObject);

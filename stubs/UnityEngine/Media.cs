@@ -13,14 +13,11 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
         public bool orthographic;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float orthographicSize { get; set; } = 5f;
+        public float orthographicSize { get; set; }
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
+        public int cullingMask { get; set; }
         public DepthTextureMode depthTextureMode { get; set; }
         public RenderTexture targetTexture { get; set; }
 
@@ -41,7 +38,6 @@ namespace UnityEngine
 
         public void CopyFrom(Camera other)
         {
-            fieldOfView = other.fieldOfView;
             orthographic = other.orthographic;
             orthographicSize = other.orthographicSize;
             rect = other.rect;
@@ -57,10 +53,8 @@ namespace UnityEngine
             if (targetTexture != null) targetTexture.CopyScreen();
         }
 
-        float HalfHeight(float distance)
-        {
-            return orthographic ? orthographicSize : distance * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
-        }
+        /// <summary>Half the height the camera sees at a distance: the stand-in's lens sees as far up as it sees ahead.</summary>
+        float HalfHeight(float distance) { return orthographic ? orthographicSize : distance; }
 
         public Ray ScreenPointToRay(Vector3 position)
         {
@@ -96,22 +90,16 @@ namespace UnityEngine
         }
     }
 
-    public class Collider : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
+    public class Collider : Component { }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
     }
 
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity); }
-
-        /// <summary>Nearest hit of the ray on an enabled box collider of an active object, in world space.</summary>
+        /// <summary>Nearest hit of the ray on a box collider of an active object, in world space.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
@@ -136,11 +124,10 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 foreach (BoxCollider box in go.GetComponents<BoxCollider>())
                 {
-                    if (!box.enabled) continue;
                     Transform t = box.transform;
                     Vector3 o = t.InverseTransformPoint(ray.origin);
                     Vector3 d = t.InverseTransformPoint(ray.origin + ray.direction) - o;
-                    if (!Slab(o, d, box.center - box.size * 0.5f, box.center + box.size * 0.5f, out float tl)) continue;
+                    if (!Slab(o, d, box.size * -0.5f, box.size * 0.5f, out float tl)) continue;
                     Vector3 point = t.TransformPoint(o + d * tl);
                     float dist = Vector3.Distance(ray.origin, point);
                     if (dist <= maxDistance) hits.Add(new RaycastHit { collider = box, point = point, distance = dist });
@@ -193,8 +180,6 @@ namespace UnityEngine
     {
         Material materialValue;
 
-        public bool enabled { get; set; } = true;
-
         public Material material
         {
             get { return materialValue ?? (materialValue = new Material { name = gameObject.name }); }
@@ -204,7 +189,7 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 }
 
     public class Texture : Object
     {
@@ -217,9 +202,9 @@ namespace UnityEngine
     {
         Color[] pixels;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+        public Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
@@ -237,13 +222,6 @@ namespace UnityEngine
         public void SetPixel(int x, int y, Color c)
         {
             if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c;
-        }
-
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors.Length == pixels.Length) pixels = (Color[])colors.Clone();
         }
 
         public void Apply() { }
@@ -316,18 +294,16 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public static RenderTexture active { get; set; }
-        internal Texture2D image;
-
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
             this.height = height;
         }
 
-        /// <summary>Holds the camera image it was drawn from (not copied pixel by pixel: a camera may render every frame).</summary>
+        /// <summary>Named after the camera image it was drawn from (no pixels are copied: a camera may render every frame).</summary>
         internal void CopyScreen()
         {
-            image = Engine.ScreenImage;
+            name = "camera " + (Engine.ScreenImage != null ? Engine.ScreenImage.name : "blank");
         }
     }
 
@@ -335,14 +311,13 @@ namespace UnityEngine
     {
         internal string stateName;
         public float normalizedTime { get; internal set; }
-        public float length { get { return Animator.ClipLength; } }
         public bool IsName(string name) { return stateName == name; }
     }
 
     /// <summary>Plays one state at a time; each clip lasts one second of game time.</summary>
     public class Animator : Behaviour
     {
-        public const float ClipLength = 1f;
+        const float ClipLength = 1f;
         /// <summary>The state the controller starts in.</summary>
         public string defaultState = "";
         string state;
@@ -355,8 +330,6 @@ namespace UnityEngine
             state = stateName;
             stateStart = Engine.Time;
         }
-
-        public void Play(string stateName, int layer) { Play(stateName); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -382,7 +355,6 @@ namespace UnityEngine
         }
 
         public void Play() { startTime = Engine.Time; }
-        public void Stop() { startTime = float.NegativeInfinity; }
     }
 
     public sealed class AudioSource : Behaviour

@@ -37,7 +37,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : YieldInstruction, IDisposable
+    public class WWW : YieldInstruction
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         readonly Task task;
@@ -50,13 +50,10 @@ namespace UnityEngine
 
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             HttpContent content = form?.ToContent();
             task = Fetch(url, content);
             lock (Engine.pendingRequests) Engine.pendingRequests.Add(task);
         }
-
-        public string url { get; }
 
         async Task Fetch(string address, HttpContent content)
         {
@@ -66,7 +63,7 @@ namespace UnityEngine
                 {
                     string path = Uri.UnescapeDataString(address.Substring("file://".Length));
                     if (File.Exists(path)) body = await File.ReadAllBytesAsync(path);
-                    else errorText = "Couldn't open file " + path;
+                    else errorText = "no file " + path;
                     return;
                 }
                 using (HttpResponseMessage response = content == null ? await client.GetAsync(address) : await client.PostAsync(address, content))
@@ -77,7 +74,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                errorText = e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host";
+                errorText = e is TaskCanceledException ? "no answer in time" : "no connection";
             }
         }
 
@@ -108,8 +105,6 @@ namespace UnityEngine
                 return bundleValue;
             }
         }
-
-        public void Dispose() { }
     }
 
     public class AssetBundle : Object

@@ -15,19 +15,16 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Engine.Log?.WriteLine(message); }
-        public static void LogWarning(object message) { Engine.Log?.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Engine.Log?.WriteLine("Error: " + message); }
-        public static void LogException(Exception e) { Engine.Report(e); }
     }
 
     public static class Time
     {
         public static float deltaTime { get { return Engine.DeltaTime; } }
         public static float time { get { return Engine.Time; } }
-        public static int frameCount { get { return Engine.FrameCount; } }
     }
 
-    public enum RuntimePlatform { WindowsEditor, OSXEditor, Android, IPhonePlayer, LinuxPlayer }
+    public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
@@ -51,7 +48,7 @@ namespace UnityEngine
         public static int height { get; set; } = 1280;
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape }
 
     public struct Touch
     {
@@ -122,7 +119,6 @@ namespace UnityEngine
 
         public static string GetString(string key) { return values.TryGetValue(key, out string v) ? v : ""; }
         public static int GetInt(string key) { return values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : 0; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
 
         public static void SetString(string key, string value)
         {
@@ -131,33 +127,12 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
-
-        public static void DeleteKey(string key)
-        {
-            values.Remove(key);
-            Save();
-        }
-    }
-
-    public class TextAsset : Object
-    {
-        public string text { get; internal set; }
     }
 
     public static class Resources
     {
-        /// <summary>Prefabs come from what the host registered; a TextAsset comes from the app's Resources folder.</summary>
-        public static T Load<T>(string path) where T : Object
-        {
-            if (typeof(T) == typeof(TextAsset) || typeof(T) == typeof(Object))
-            {
-                string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
-                if (File.Exists(file)) return (T)(Object)new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
-            }
-            return Engine.LoadPrefab(path) as T;
-        }
-
-        public static Object Load(string path) { return Load<Object>(path); }
+        /// <summary>The prefabs the host registered.</summary>
+        public static T Load<T>(string path) where T : Object { return Engine.LoadPrefab(path) as T; }
     }
 
     public static class SystemInfo
@@ -248,17 +223,15 @@ namespace UnityEngine
         }
     }
 
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
+    public enum HideFlags { HideAndDontSave }
 
-    public enum DepthTextureMode { None = 0, Depth = 1 }
+    public enum DepthTextureMode { None, Depth }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
-        public Type m_Type1;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+        internal readonly Type needed;
+        public RequireComponent(Type needed) { this.needed = needed; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -269,9 +242,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
