@@ -338,6 +338,11 @@ namespace Host
             StringBuilder s = new StringBuilder();
             UIButton button = go.GetComponent<UIButton>();
             if (button != null) s.Append(button.isEnabled ? " [button]" : " [button, disabled]");
+            else if (go.GetComponent<UIEventListener>() != null && go.GetComponent<BoxCollider>() != null && UICamera.currentCamera != null)
+            {
+                Vector3 at = UICamera.currentCamera.WorldToScreenPoint(go.transform.position);
+                s.Append(" [tap " + (int)Math.Round(at.x) + " " + (int)Math.Round(at.y) + "]");
+            }
             UIInput input = go.GetComponent<UIInput>();
             if (input != null) s.Append(" [input] \"" + input.value + "\"");
             UILabel label = go.GetComponent<UILabel>();
