@@ -452,6 +452,7 @@ public static class LoadingOrError
 		} else {
 			taskCompleteTip.SetActive (true);
 		}
+		RunAction = null;
 		taskCompleteTip.transform.Find ("TaskContent").GetComponent<UILabel> ().text = Localization.Get (message);
 		taskCompleteTweenScale = taskCompleteTip.transform.Find ("Sprite").GetComponent<TweenScale> ();
 		// Clearing the finish list stops TaskCompleteTweenOver from stacking up across repeated
@@ -487,8 +488,6 @@ public static class LoadingOrError
 		taskCompleteTweenAlpha.onFinished.Clear ();
 		NGUITools.Destroy (taskCompleteTip);
 
-		// This overload never resets RunAction, so it runs whatever callback the last dialog
-		// stored.
 		if (RunAction != null) {
 			RunAction ();
 		}

@@ -78,6 +78,9 @@ public class MainManager : MonoBehaviour
 		objHelpGroup.SetActive(true);
 		btnLeft.enabled = false;
         picLeft.color = Color.gray;
+		btnRight.enabled = true;
+        picRight.color = Color.white;
+		centerGrid.CenterOn(centerGrid.transform.GetChild(0));
 	}
 
 	private void OnBack()

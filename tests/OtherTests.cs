@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -34,6 +35,14 @@ public class OtherTests : AppTest
             Thread.Sleep(20);
         }
         return done();
+    }
+
+    /// <summary>Runs a frame, then waits until the socket it opened has connected or failed: true if it is open.</summary>
+    bool Opens(Func<WebSocket> socket)
+    {
+        Do("wait 0.03");
+        SpinWait.SpinUntil(() => socket().State != WebSocketState.Connecting);
+        return socket().State == WebSocketState.Open;
     }
 
     /// <summary>No script of the app threw while the test ran.</summary>
@@ -168,6 +177,17 @@ public class OtherTests : AppTest
     }
 
     [Fact]
+    public void MainManagerHelpReopensAtItsFirstPage()
+    {
+        Empty();
+        OtherScenes.MainManagerObjects();
+        Do("wait 0.03", "click BtnHelp", "click HelpGroup/ButtonGroup/BtnRight", "click HelpGroup/ButtonGroup/BtnRight");
+        Do("click HelpGroup/ButtonGroup/BtnBack", "click BtnHelp");
+        Assert.Equal("Page1", GameObject.Find("HelpScollGroup/Grid").GetComponent<UICenterOnChild>().centeredObject.name);
+        Assert.Contains("HelpGroup/ButtonGroup/BtnRight [button]", Show());
+    }
+
+    [Fact]
     public void NetWorkStartOfflineShowsTheNoNetworkNotice()
     {
         _ = App;
@@ -190,20 +210,21 @@ public class OtherTests : AppTest
     {
         _ = App;
         NetWorkStart net = OtherScenes.NetWorkStartObject();
-        List<string> received = new List<string>();
-        net.EventOnMessageReceived += m => { lock (received) received.Add(m); };
-        Assert.True(Until(() => net.websocket != null && net.websocket.State == WebSocketState.Open));
+        BlockingCollection<string> received = new BlockingCollection<string>();
+        net.EventOnMessageReceived += received.Add;
+        Assert.True(Opens(() => net.websocket));
 
+        // The echoes come on the socket's thread; the minute only keeps a lost one from hanging the run.
         SendToWebSocket.Login(3, Phone, "p\"w\\1");
-        Assert.True(Until(() => received.Count == 1));
+        Assert.True(received.TryTake(out string loginEcho, TimeSpan.FromMinutes(1)));
         SendToWebSocket.SendPicID(5, "100000010001\n");
-        Assert.True(Until(() => received.Count == 2));
+        Assert.True(received.TryTake(out string picEcho, TimeSpan.FromMinutes(1)));
 
         string login = "{\"Opcode\":\"3\",\"messageId\":1000,\"data\":{\"ID\":\"" + Phone + "\",\"Password\":\"p\\\"w\\\\1\"}}";
         string pic = "{\"Opcode\":\"5\",\"messageId\":1000,\"data\":{\"PicID\":\"100000010001\\n\"}}";
         Assert.Equal(new[] { ("/WebSocketServer/logout", login), ("/WebSocketServer/logout", pic) }, Server.SocketMessages);
-        Assert.Equal(login, JsonDocument.Parse(received[0]).RootElement.GetProperty("echo").GetString());
-        Assert.Equal(pic, JsonDocument.Parse(received[1]).RootElement.GetProperty("echo").GetString());
+        Assert.Equal(login, JsonDocument.Parse(loginEcho).RootElement.GetProperty("echo").GetString());
+        Assert.Equal(pic, JsonDocument.Parse(picEcho).RootElement.GetProperty("echo").GetString());
     }
 
     [Fact]
@@ -216,7 +237,7 @@ public class OtherTests : AppTest
         Assert.DoesNotContain("[SendMessageToServer]", GUI.Drawn);
 
         GUI.Click("Client连接");
-        Assert.True(Until(() => client.websocket != null && client.websocket.State == WebSocketState.Open));
+        Assert.True(Opens(() => client.websocket));
         // Fields are numbered in draw order: the constant TextField0, then the message area.
         GUI.Type("TextArea1", "你好");
         GUI.Click("SendMessageToServer");
@@ -321,6 +342,20 @@ public class OtherTests : AppTest
         Do("click TipsContainer/TaskTip/OKButton");
         Assert.Equal(2, runs);
         Assert.DoesNotContain("TaskTip", Show());
+    }
+
+    [Fact]
+    public void TaskCompleteTipWithoutCallbackRunsNoEarlierCallback()
+    {
+        Empty();
+        OtherScenes.TipsContainer();
+        int runs = 0;
+        LoadingOrError.ShowMessageBox("error007", () => runs++);
+        Do("wait 0.03", "click TipsContainer/MessageBox/OKButton");
+        LoadingOrError.ShowTaskCompleteTip("error011");
+        Do("wait 3");
+        Assert.DoesNotContain("TaskCompleteTip", Show());
+        Assert.Equal(1, runs);
     }
 
     [Fact]
