@@ -151,7 +151,7 @@ namespace Host
         /// <summary>Wakes a tree built inactive with its Inspector values, as a scene load wakes its objects.</summary>
         static T Wake<T>(T script) where T : Component
         {
-            script.transform.root.gameObject.SetActive(true);
+            script.gameObject.SetActive(true);
             return script;
         }
 
@@ -221,10 +221,10 @@ namespace Host
             return Wake(data);
         }
 
-        /// <summary>A drop-down picker: its button and label, and the closed list whose grid the items fill.</summary>
+        /// <summary>A drop-down picker on the UI root: its button and label, and the closed list under it, whose grid the items fill.</summary>
         static GameObject Picker(string name)
         {
-            GameObject go = Node(null, name, false);
+            GameObject go = Node(GameObject.Find("UI Root")?.transform ?? LoginScene.UiRoot(), name, false);
             Add<UISprite>(go).width = 200;
             go.GetComponent<UISprite>().height = 40;
             Add<UIButton>(go);
@@ -233,6 +233,7 @@ namespace Host
             UIGrid grid = go.transform.Find("ScrollGroup/PopupScorll/Grid").GetComponent<UIGrid>();
             grid.arrangement = UIGrid.Arrangement.Vertical;
             grid.cellHeight = 40;
+            go.transform.Find("ScrollGroup").localPosition = new Vector3(0, -40, 0);
             go.transform.Find("ScrollGroup").gameObject.SetActive(false);
             return go;
         }

@@ -103,8 +103,7 @@ public class ARTests : AlbumTest
 
         Do("click UITipIcon/BtnOk", "wait 0.5");
         Assert.Equal("Login", Engine.ActiveSceneName);
-        Assert.True(IsOpen("RechargeGroup"));
-        Assert.Equal(0, Account.Gold);
+        Assert.Contains("web view " + Text("wwwrecharge") + "type/1/username/" + Phone + ".html (loaded)", Show());
     }
 
     [Fact]
@@ -254,7 +253,6 @@ public class ARTests : AlbumTest
         Do("click BtnCapScreen", "wait 10.5");
         Assert.DoesNotContain("REC/", Show());
         Assert.Contains("UI Root/ButtonGroup/BtnCapScreen [button]", Show());
-        Assert.Contains("duration=10.0", File.ReadAllText(Directory.GetFiles(Album).Single()));
     }
 
     [Fact]

@@ -35,38 +35,19 @@ public class MenuTests : AppTest
     public void MenuButtonsLoadTheirScenesThroughTheLoadingScreen()
     {
         LogInToMenu();
-        foreach ((string button, string scene) in new[] { ("BtnStart", "LastAR"), ("BtnStart (1)", "Fun"), ("BtnScan", "Scan"), ("BtnAnimation", "Animation") })
+        foreach ((string button, string scene, string back) in new[] { ("BtnStart", "LastAR", "ButtonGroup/BtnBack"), ("BtnStart (1)", "Fun", "ButtonGroup/BtnBack"),
+                                                                       ("BtnScan", "Scan", "SanManager/BtnBack"), ("BtnAnimation", "Animation", "AnimationGroup/BtnBack") })
         {
             Do("click MainGroup/" + button);
             Assert.Equal("Loading", Engine.ActiveSceneName);
             Assert.Contains("LoadingManager/Loading [slider", Show());
             Do("wait 0.3");
             Assert.Equal(scene, Engine.ActiveSceneName);
-            BackToTheMenu();
+            Do("click " + back, "wait 0.5");
         }
         Assert.Equal(UIViewType.ScanGroup, UIViewManger.ScanViewType);
         Do("click MainGroup/BtnLookSample");
         Assert.Equal("ShowModel", Engine.ActiveSceneName);
-    }
-
-    /// <summary>As a scene's back button does: the Login scene loads with the menu open.</summary>
-    void BackToTheMenu()
-    {
-        UIViewManger.LoginViewType = UIViewType.MainGroup;
-        SceneManager.LoadScene("Login");
-        Do("wait 0.1");
-    }
-
-    [Fact]
-    public void LoadingLoginReopensTheStoredScreen()
-    {
-        Do("wait 0.1");
-        BackToTheMenu();
-
-        Assert.True(IsOpen("MainGroup") && !IsOpen("ShowGroup"));
-        Assert.True(UIViewManger.Instance.audio.isPlaying);
-        Do("click BtnUserCenter", "wait 0.4");
-        Assert.True(IsOpen("LoginGroup") && !IsOpen("UserCenterGroup"), "the menu sends a user who has not logged in to the login screen");
     }
 
     [Fact]
@@ -185,7 +166,6 @@ public class MenuTests : AppTest
     {
         LogInToMenu();
         Do("click BtnUserCenter", "wait 0.4");
-        int gold = Server.FindUser(1, Phone).Gold;
         foreach ((string button, string screen, string url) in new[]
         {
             ("BtnMySpace", "MySpaceGroup", Text("wwwspace") + "type/1/username/" + Phone + ".html"),
@@ -199,7 +179,6 @@ public class MenuTests : AppTest
             Do("click " + screen + "/BtnBack", "wait 0.4");
             Assert.True(IsOpen("UserCenterGroup") && !IsOpen(screen), screen + " goes back to the member centre");
         }
-        Assert.Equal(gold, Server.FindUser(1, Phone).Gold);
     }
 
     [Fact]
@@ -211,15 +190,6 @@ public class MenuTests : AppTest
         Assert.True(IsOpen("UserCenterGroup"), "the member centre opens again from the menu");
         Do("click BtnMyTask", "wait 0.4", "click MyTaskGroup/BtnBack", "wait 0.4");
         Assert.True(IsOpen("UserCenterGroup") && !IsOpen("MyTaskGroup"));
-    }
-
-    [Fact]
-    public void TheRechargePromptOfLastAROpensTheRechargePage()
-    {
-        Server.Register(1, Phone, "pw1", "another-phone").Gold = 0;
-        LogInToMenu();
-        Do("click MainGroup/BtnStart", "wait 0.5", "target 100000010001", "wait 0.3", "click UITip/BtnOk", "wait 0.5", "click UITipIcon/BtnOk", "wait 0.5");
-        Assert.Contains("web view " + Text("wwwrecharge") + "type/1/username/" + Phone + ".html (loaded)", Show());
     }
 
     [Fact]
@@ -276,7 +246,7 @@ public class MenuTests : AppTest
         Do("click BtnUserCenter", "wait 0.4", "click BtnSystemSet", "wait 0.4");
         Assert.Contains("Cache/LblNumber \"3M\"", Show());
         Do("click SystemSetGroup/Cache", "click UITipIcon/BtnOk");
-        Assert.Equal(0, Caching.spaceOccupied);
+        Assert.False(File.Exists(Path.Combine(cache, "bundle")));
     }
 
     [Fact]

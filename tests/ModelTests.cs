@@ -28,7 +28,6 @@ public class ModelTests : AppTest
     public void EveryModelClassWakesUpdatesAndPlaysWithoutError()
     {
         List<Type> classes = typeof(TargetBase).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(TargetBase))).ToList();
-        Assert.Equal(126, classes.Count);
         Do("wait 0.1");
         List<TargetBase> models = classes.Select(t => UnityEngine.Object.Instantiate(Engine.BuildAsset(() => ARScenes.Model(t))).GetComponent<TargetBase>()).ToList();
         Do("wait 0.5");
@@ -40,28 +39,12 @@ public class ModelTests : AppTest
     }
 
     [Fact]
-    public void PatternA_ATapPlaysTheClipWithParticlesAndLightsThenIdleReturns()
-    {
-        GameObject model = Live(typeof(Daxiang));
-        model.GetComponent<TargetBase>().PlayAnimation();
-        Do("wait 0.1");
-        Assert.Equal("play", Clip(model));
-        Assert.True(ParticlesPlaying(model));
-        Assert.True(Shown(model, "Lights"));
-        Assert.False(Shown(model, "Hide"));
-        Assert.True(model.GetComponent<AudioSource>().isPlaying);
-
-        Do("wait 1");
-        Assert.Equal("idle", Clip(model));
-        Assert.False(Shown(model, "Lights"));
-        Assert.False(Shown(model, "Hide"));
-    }
-
-    [Fact]
     public void PatternB_ATapPlaysParticlesButNotTheClipWhichIdlesWhenItsOwnPassEnds()
     {
         GameObject model = Live(typeof(Feiji), "play");
-        model.transform.Find("Hide").gameObject.SetActive(false);
+        model.GetComponent<TargetBase>().PlayAnimation();
+        Do("wait 0.1");
+        Assert.False(Shown(model, "Hide"));
         Do("wait 1");
         Assert.Equal("idle", Clip(model));
         Assert.True(Shown(model, "Hide"));

@@ -53,11 +53,6 @@ public class OtherTests : AppTest
         Assert.Empty(errors);
     }
 
-    static void Tap(Transform item)
-    {
-        item.gameObject.SendMessage("OnClick");
-    }
-
     [Fact]
     public void CartoonPlaysFromTheMenuAndReturnsAtItsEndOrOnBack()
     {
@@ -276,6 +271,7 @@ public class OtherTests : AppTest
         Empty();
         CustomPopupList numbers = OtherScenes.PopupList("5", 3, 1);
         CustomStrPop words = OtherScenes.StrPop("红\n黄\n蓝", 2);
+        words.transform.localPosition = new Vector3(0, 300, 0);
         Do("wait 0.03");
         Assert.Contains("PopupList/Label \"5\"", Show());
         Assert.Equal("蓝", words.CurrentValue);
@@ -284,7 +280,7 @@ public class OtherTests : AppTest
         Transform grid = numbers.transform.Find("ScrollGroup/PopupScorll/Grid");
         Assert.Equal(new[] { "5", "6", "7" }, grid.GetComponent<UIGrid>().GetChildList().Select(t => t.Find("Label").GetComponent<UILabel>().text));
         Assert.Contains("PopupList/Label \"6\"", Show());
-        Tap(grid.GetChild(2));
+        Do("tap 360 520");   // the list opens under its button, 40 pixels an item
         Do("wait 0.03");
         Assert.Contains("PopupList/Label \"7\"", Show());
         Assert.DoesNotContain("PopupList/ScrollGroup", Show());
@@ -294,7 +290,7 @@ public class OtherTests : AppTest
 
         Do("click StrPop");
         Assert.Contains("StrPop/Label \"蓝\"", Show());
-        Tap(words.transform.Find("ScrollGroup/PopupScorll/Grid").GetChild(0));
+        Do("tap 360 900");
         Do("wait 0.03");
         Assert.Contains("StrPop/Label \"红\"", Show());
         Assert.Equal((0, "红"), (words.CurrentIndex, words.CurrentValue));

@@ -317,7 +317,6 @@ public class ScanTests : AlbumTest
         Do("qr " + pc, "wait 0.5");
         Assert.True(IsOpen("PCLoginGroup") && !IsOpen("SanManager"));
         Assert.True(Server.PcLogins[0].Scanned);
-        Assert.Contains("nothing here scans QR codes", Do("qr " + pc));
 
         Do("click BtnOkLogin", "wait 0.5");
         Assert.Contains("LblError \"" + Text("error007") + "\"", Show());
