@@ -233,8 +233,9 @@ namespace Host
             UIGrid grid = go.transform.Find("ScrollGroup/PopupScorll/Grid").GetComponent<UIGrid>();
             grid.arrangement = UIGrid.Arrangement.Vertical;
             grid.cellHeight = 40;
-            go.transform.Find("ScrollGroup").localPosition = new Vector3(0, -40, 0);
-            go.transform.Find("ScrollGroup").gameObject.SetActive(false);
+            Transform list = go.transform.Find("ScrollGroup");
+            list.localPosition = new Vector3(0, -40, 0);
+            list.gameObject.SetActive(false);
             return go;
         }
 

@@ -226,6 +226,11 @@ public class ScanTests : AlbumTest
         Assert.Equal(5, items.Count(t => t.Find("Checkmark").gameObject.activeSelf));
         Assert.False(items[5].Find("Checkmark").gameObject.activeSelf, "a sixth photo is refused");
         Assert.Contains("AddPhotoGroup/BtnOK/Label \"" + Text("message009") + "(5/5)\"", Show());
+        Do("click AddPhotoGroup/UIEventListener/Grid/" + items[0].name);
+        Assert.Contains("AddPhotoGroup/BtnOK/Label \"" + Text("message009") + "(4/5)\"", Show());
+        Do("click AddPhotoGroup/UIEventListener/Grid/" + items[5].name, "click AddPhotoGroup/UIEventListener/Grid/" + items[0].name);   // five again, then one more: refused
+        Assert.False(items[0].Find("Checkmark").gameObject.activeSelf, "at five a new pick is refused");
+        Assert.Contains("AddPhotoGroup/BtnOK/Label \"" + Text("message009") + "(5/5)\"", Show());
         Assert.Contains("AddPhotoGroup/BtnOK [button]", Show());
 
         Do("click AddPhotoGroup/BtnOK", "wait 0.4", "type UpLoadGroup/Input 一组作品", "click BtnRelease");
@@ -272,19 +277,6 @@ public class ScanTests : AlbumTest
         Assert.Single(Show().Split('\n'), line => line.Contains("UpLoadGroup/Grid/InitTexture(Clone)"));
         Do("click BtnRelease", "wait 1");
         Assert.Single(Account.Uploads);
-    }
-
-    [Fact]
-    public void AtFivePicksOneCanBeUntickedAndASixthIsStillRefused()
-    {
-        for (int i = 1; i <= 6; i++) Photo("10000001000" + i + "_0" + i + ".png");
-        OpenAlbum();
-        Do("click Down/BtnUpLoad", "wait 0.4", "click Grid/BtnAdd", "wait 0.4");
-        List<string> items = Children(GameObject.Find("UI Root/AddPhotoGroup/UIEventListener/Grid").transform).Select(t => "click AddPhotoGroup/UIEventListener/Grid/" + t.name).ToList();
-        Do(items.Take(5).Append(items[0]).ToArray());   // five ticked, the first unticked
-        Assert.Contains("BtnOK/Label \"" + Text("message009") + "(4/5)\"", Show());
-        Do(items[5], items[0]);   // five again, then a sixth: refused
-        Assert.Contains("BtnOK/Label \"" + Text("message009") + "(5/5)\"", Show());
     }
 
     [Fact]
