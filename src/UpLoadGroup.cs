@@ -250,6 +250,7 @@ public class UpLoadGroup : UIViewBase
         UIViewManger.Instance.upLoadPhotoList.Clear();
         UIViewManger.Instance.addUpLoadPhotoList.Clear();
         UIViewManger.Instance.imageType = ImageType.None;
+        UIViewManger.Instance.isUpperLimit = false;
         // All shared upload state is reset before leaving so the next open starts empty.
         UIViewManger.Instance.SetView(viewType, UIViewType.MyPhotoGroup);
     }

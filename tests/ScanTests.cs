@@ -233,6 +233,14 @@ public class ScanTests : AlbumTest
         Assert.Contains("AddPhotoGroup/BtnOK/Label \"" + Text("message009") + "(5/5)\"", Show());
         Assert.Contains("AddPhotoGroup/BtnOK [button]", Show());
 
+        // OK, then 返回 without uploading: the picker opened again takes a tap on a photo
+        Do("click AddPhotoGroup/BtnOK", "wait 0.4", "click UpLoadGroup/BtnBack", "wait 0.4",
+           "click Down/BtnUpLoad", "wait 0.4", "click Grid/BtnAdd", "wait 0.4", "tap 140 1000");
+        Assert.Contains("AddPhotoGroup/BtnOK/Label \"" + Text("message009") + "(1/5)\"", Show());
+        items = Children(GameObject.Find("UI Root/AddPhotoGroup/UIEventListener/Grid").transform);
+        Assert.True(items[0].Find("Checkmark").gameObject.activeSelf);
+        foreach (Transform item in items.Skip(1).Take(4)) Do("click AddPhotoGroup/UIEventListener/Grid/" + item.name);
+
         Do("click AddPhotoGroup/BtnOK", "wait 0.4", "type UpLoadGroup/Input 一组作品", "click BtnRelease");
         // the click's frame brings the first reply, which sends the second photo
         Assert.Contains("UIUpLoading(Clone)/LblIndex \"2/6\"", Show());
