@@ -159,6 +159,7 @@ public class VideoManager : MonoBehaviour
             videoPlayer.Open();
             videoPlayer.Play();
             obj.SetActive(false);
+            videoPlayer.VideoReachEndEvent -= new EventHandler(OnVideoReachEndEvent);
             videoPlayer.VideoReachEndEvent += new EventHandler(OnVideoReachEndEvent);
         }
         else
@@ -171,6 +172,8 @@ public class VideoManager : MonoBehaviour
 
     private void OnVideoReachEndEvent(object sender, System.EventArgs e)
     {
+        // The player that reached its end is the sender, not the last one tapped.
+        videoPlayer = (VideoPlayerBehaviour)sender;
         videoPlayer.Close();
         videoPlayer.Stop();
         // The Play object must be child 0 of the video player, because it is re-shown by index

@@ -10,6 +10,7 @@ public class ScanTests : AlbumTest
 {
     const string Phone = "13800000001";
     const string Clip = "100000010003_1410.mp4";
+    const string LongClip = "100000010004_1500.mp4";
 
     /// <summary>A real PNG of the given width in the album.</summary>
     static void Photo(string name, int width = 16)
@@ -45,7 +46,8 @@ public class ScanTests : AlbumTest
 
     void GoToPage(string name)
     {
-        for (int i = 1; i < Pages().IndexOf(name) + 1; i++) Swipe(true);
+        int to = Pages().IndexOf(name);
+        for (int i = VideoManager.Instance.curIndex - 1; i != to; i += to > i ? 1 : -1) Swipe(to > i);
         Assert.Equal(name, Pages()[VideoManager.Instance.curIndex - 1]);
     }
 
@@ -95,7 +97,7 @@ public class ScanTests : AlbumTest
     [Fact]
     public void SwipesTurnPagesTapsToggleTheBarsAndPlayTheClip()
     {
-        Photo("100000010001_1201.png");
+        ClipFile(LongClip, 4);
         ClipFile(Clip, 2);
         OpenAlbum();
         Do("wait 1");
@@ -120,8 +122,13 @@ public class ScanTests : AlbumTest
         Do("tap 360 640");   // the Play sign in the middle of the page
         Assert.False(play.gameObject.activeSelf);
         Assert.Contains("[video " + Clip + " playing", Show());
-        Do("wait 2.1");
+        GoToPage(LongClip);
+        Do("tap 360 640", "wait 1.7");   // the other clip is played before the first ends
         Assert.True(play.gameObject.activeSelf, "at its end the clip shows its Play sign again");
+        Assert.DoesNotContain("[video " + Clip, Show());
+        Assert.Contains("[video " + LongClip + " playing", Show());
+        Do("wait 2.5");
+        Assert.True(Strip.Find(LongClip + "/Play").gameObject.activeSelf);
         Assert.DoesNotContain("[video", Show());
     }
 
