@@ -141,6 +141,7 @@ public class AddPhotoGroup : UIViewBase
             }
 
         }
+        wwwPic.Dispose();
     }
 
     void OnBack()

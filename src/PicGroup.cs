@@ -160,6 +160,7 @@ public class PicGroup : UIViewBase
             grid.repositionNow = true;
             grid.Reposition();
         }
+        wwwPic.Dispose();
     }
 
     IEnumerator LoadVideo(string mPath, string mName, int type = 0)
@@ -243,6 +244,11 @@ public class PicGroup : UIViewBase
 
     private void OnUpLoad()
     {
+        //相册为空时没有当前页
+        if (grid.GetChildList().Count < VideoManager.Instance.curIndex)
+        {
+            return;
+        }
         //照片
         if (grid.GetChildList()[VideoManager.Instance.curIndex - 1].gameObject.tag == "Photo")
         {
@@ -265,6 +271,11 @@ public class PicGroup : UIViewBase
 
     private void OnShare()
     {
+        //相册为空时没有当前页
+        if (grid.GetChildList().Count < VideoManager.Instance.curIndex)
+        {
+            return;
+        }
         //照片
         if (grid.GetChildList()[VideoManager.Instance.curIndex - 1].gameObject.tag == "Photo")
         {

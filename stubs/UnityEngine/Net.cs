@@ -37,7 +37,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : YieldInstruction
+    public class WWW : YieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         readonly Task task;
@@ -96,6 +96,9 @@ namespace UnityEngine
                 return textureValue;
             }
         }
+
+        /// <summary>Lets the downloaded bytes go; a texture taken before stays.</summary>
+        public void Dispose() { body = new byte[0]; }
 
         public AssetBundle assetBundle
         {
