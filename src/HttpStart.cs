@@ -28,7 +28,7 @@ public class HTTPStart : MonoBehaviour
     IEnumerator IMEI()
     {  //获取imei的post请求
         WWWForm form = new WWWForm();
-        form.AddField("iemi", SystemInfo.deviceUniqueIdentifier);
+        form.AddField("imei", SystemInfo.deviceUniqueIdentifier);
 
         WWW www = new WWW(Localization.Get("wwwLogin"), form);
         yield return www;
@@ -163,7 +163,7 @@ public class HTTPStart : MonoBehaviour
     ///用户中心文字信息
     public IEnumerator Post_UserData()
     {
-        ServerData.UserDataURL = String.Format("{0}type/{1}/username/{2}/password/{3}/www222.html", Localization.Get("wwwUserData"), ServerData.AccountType, PlayerPrefs.GetString("username"), PlayerPrefs.GetString("password"));
+        ServerData.UserDataURL = String.Format("{0}type/{1}/username/{2}/password/{3}/www222.html", Localization.Get("wwwUserData"), ServerData.AccountType, Uri.EscapeDataString(PlayerPrefs.GetString("username")), Uri.EscapeDataString(PlayerPrefs.GetString("password")));
         WWW www=new WWW(ServerData.UserDataURL);
         yield return www;
         if (www.error != null)
@@ -228,7 +228,7 @@ public class HTTPStart : MonoBehaviour
     /// <returns>The integral exchange.</returns>
     public IEnumerator Post_IntegralExchange()
     {
-        UIInfo.IntegralExchangeURL = String.Format("{0}type/{1}/username/{2}/password/{3}.html", Localization.Get("wwwIntegralExchange"), ServerData.AccountType, PlayerPrefs.GetString("username"), PlayerPrefs.GetString("password"));
+        UIInfo.IntegralExchangeURL = String.Format("{0}type/{1}/username/{2}/password/{3}.html", Localization.Get("wwwIntegralExchange"), ServerData.AccountType, Uri.EscapeDataString(PlayerPrefs.GetString("username")), Uri.EscapeDataString(PlayerPrefs.GetString("password")));
 
         WWW www=new WWW(UIInfo.IntegralExchangeURL);
         yield return www;
@@ -680,7 +680,7 @@ public class HTTPStart : MonoBehaviour
     {
         
         string url;
-        url = String.Format("{0}/username/{1}/password/{2}/type/{3}.html",Localization.Get("wwwokloginpc"),PlayerPrefs.GetString("username"), PlayerPrefs.GetString("password"), ServerData.AccountType);
+        url = String.Format("{0}/username/{1}/password/{2}/type/{3}.html",Localization.Get("wwwokloginpc"),Uri.EscapeDataString(PlayerPrefs.GetString("username")), Uri.EscapeDataString(PlayerPrefs.GetString("password")), ServerData.AccountType);
         Debug.Log (Localization.Get("wwwokloginpc"));
         WWW www=new WWW(url);
         yield return www;

@@ -146,9 +146,9 @@ public class MenuTests : AppTest
     [Fact]
     public void ProfilePageGoesBackToWhereItWasOpened()
     {
-        LogInToMenu();
+        LogInToMenu(Phone, "pw 1/#");
         Do("click BtnUserCenter", "wait 0.4", "click BtnUserData", "wait 0.4");
-        Assert.Contains("web view " + Text("wwwUserData") + "type/1/username/" + Phone + "/password/pw1/www222.html (loaded)", Show());
+        Assert.Contains("web view " + Text("wwwUserData") + "type/1/username/" + Phone + "/password/pw%201%2F%23/www222.html (loaded)", Show());
         Do("click UserDataGroup/BtnBack", "wait 0.4");
         Assert.True(IsOpen("UserCenterGroup") && !IsOpen("UserDataGroup"));
         Assert.DoesNotContain("web view", Show());
@@ -164,13 +164,13 @@ public class MenuTests : AppTest
     [Fact]
     public void WebPagesOfTheMemberCentreShowTheirAddressAndGoBack()
     {
-        LogInToMenu();
+        LogInToMenu(Phone, "pw 1/#");
         Do("click BtnUserCenter", "wait 0.4");
         foreach ((string button, string screen, string url) in new[]
         {
             ("BtnMySpace", "MySpaceGroup", Text("wwwspace") + "type/1/username/" + Phone + ".html"),
             ("BtnMyMessage", "MyMessageGroup", Text("www") + Phone + "/type/1.html"),
-            ("BtnIntegralExchange", "IntegralExchangeGroup", Text("wwwIntegralExchange") + "type/1/username/" + Phone + "/password/pw1.html"),
+            ("BtnIntegralExchange", "IntegralExchangeGroup", Text("wwwIntegralExchange") + "type/1/username/" + Phone + "/password/pw%201%2F%23.html"),
             ("BtnRecharge", "RechargeGroup", Text("wwwrecharge") + "type/1/username/" + Phone + ".html"),
         })
         {

@@ -306,7 +306,7 @@ public class ScanTests : AlbumTest
     [Fact]
     public void ScanningAPcCodeFromTheMenuAndConfirmingLogsThePcIn()
     {
-        LogInToMenu(Phone);
+        LogInToMenu(Phone, "pw 1/#");
         Do("click BtnScan", "wait 0.5");
         Assert.True(IsOpen("SanManager"));
         string pc = Server.CreatePcLogin();
