@@ -12,7 +12,6 @@ public class HTTPStart : MonoBehaviour
 
     public static HTTPStart Instance;
 
-    private WWW wwwUpLoad;
     string platformInfo = string.Empty;
     void Awake()
     {
@@ -563,6 +562,7 @@ public class HTTPStart : MonoBehaviour
         UILoadingError.ShowLoading();
         Debug.LogError("mIntruduce" + mIntruduce + "   mName" + mName + "  mData" + mData + PlayerPrefs.GetString("username"));
         WWWForm form = new WWWForm();
+        WWW wwwUpLoad = null;
         
         form.AddField("username",PlayerPrefs.GetString("username"));
         form.AddField("intruduce", mIntruduce);
@@ -613,6 +613,7 @@ public class HTTPStart : MonoBehaviour
     {
         UILoadingError.ShowLoading();
         WWWForm form = new WWWForm();
+        WWW wwwUpLoad = null;
 
         form.AddField("username",PlayerPrefs.GetString("username"));
         form.AddField("intruduce", mIntruduce);

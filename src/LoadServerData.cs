@@ -21,7 +21,7 @@ public class LoadServerData : MonoBehaviour
     {
         WWW imagesData = new WWW(imageDataUrl);
         yield return imagesData;
-        if (imagesData.isDone)
+        if (imagesData.error == null)
         {
             JsonToImagesData(imagesData.text);
             if (this.ActionOnLoadOverImages != null)
@@ -33,6 +33,7 @@ public class LoadServerData : MonoBehaviour
         {
             Debug.Log(imagesData.error);
         }
+        imagesData.Dispose();
     }
 
     void JsonToImagesData(string mText)
@@ -50,7 +51,7 @@ public class LoadServerData : MonoBehaviour
     {
         WWW modelTxt = new WWW(modelPath);
         yield return modelTxt;
-        if (modelTxt.isDone)
+        if (modelTxt.error == null)
         {
             JsonToModelData(modelTxt.text);
             Debug.Log(modelTxt.text);
@@ -60,6 +61,7 @@ public class LoadServerData : MonoBehaviour
         {
             Debug.Log(modelTxt.error);
         }
+        modelTxt.Dispose();
     }
 
     void JsonToModelData(string mText)
@@ -81,9 +83,11 @@ public class LoadServerData : MonoBehaviour
     {
         WWW vrsion = new WWW(versionUrl);
         yield return vrsion;
-        if (vrsion.isDone)
+        int version;
+        if (vrsion.error == null && int.TryParse(vrsion.text, out version))
         {
-            ServerData.Version = int.Parse(vrsion.text);
+            ServerData.Version = version;
         }
+        vrsion.Dispose();
     }
 }

@@ -126,9 +126,13 @@ public class NetWorkStart : MonoBehaviour {
     /// </summary>
     private void CloseSocket()
     {
-		if(websocket != null && websocket.State == WebSocketState.Open)
+		if(websocket != null && (websocket.State == WebSocketState.Open || websocket.State == WebSocketState.Connecting))
 		{
 			Debug.Log("close socket");
+			websocket.Opened -= OnWebsocket_Opened;
+			websocket.Error -= OnWebsocket_Error;
+			websocket.Closed -= OnWebsocket_Closed;
+			websocket.MessageReceived -= OnWebsocket_MessageReceived;
 			websocket.Close();
 			websocket = null;
 		}

@@ -30,7 +30,7 @@ public static class SendToWebSocket
         NetWorkStart.Instance.websocket.Send(data);
     }
 
-    private static string JsonEscape(string value)
+    public static string JsonEscape(string value)
     {
         if (value == null)
             return string.Empty;

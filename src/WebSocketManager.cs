@@ -43,7 +43,7 @@ public class WebSocketManager : MonoBehaviour
             if (GUI.Button(new Rect(250, 60, 150, 40), "SendMessageToServer"))
             {
                 Debug.Log("websocket.State:" + websocket.State);
-                string data = string.Format("{{\"messageId\":1000,\"data\":{{\"message\":\"{0}\"}}}}", message);
+                string data = string.Format("{{\"messageId\":1000,\"data\":{{\"message\":\"{0}\"}}}}", SendToWebSocket.JsonEscape(message));
                 Debug.Log(data);
                 websocket.Send(data);
             }
@@ -111,9 +111,13 @@ public class WebSocketManager : MonoBehaviour
 
     private void CloseSocket()
     {
-        if (websocket != null && websocket.State == WebSocketState.Open)
+        if (websocket != null && (websocket.State == WebSocketState.Open || websocket.State == WebSocketState.Connecting))
         {
             Debug.Log("close");
+            websocket.Opened -= websocket_Opened;
+            websocket.Error -= websocket_Error;
+            websocket.Closed -= websocket_Closed;
+            websocket.MessageReceived -= websocket_MessageReceived;
             websocket.Close();
             websocket = null;
         }
