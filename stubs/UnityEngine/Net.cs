@@ -83,7 +83,6 @@ namespace UnityEngine
         public string error { get { return isDone ? errorText : null; } }
         public byte[] bytes { get { return isDone ? body : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
-        public void Dispose() { body = new byte[0]; }
 
         public Texture2D texture
         {
