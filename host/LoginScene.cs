@@ -87,8 +87,6 @@ namespace Host
                 "Grid/BtnMyTask:Button=我的任务", "Grid/BtnMyMessage:Button=我的消息", "Grid/BtnService:Button=服务中心",
                 "Grid/BtnAboutUs:Button=关于我们", "Grid/BtnInviteFriends:Button=邀请好友", "Grid/BtnSystemSet:Button=系统设置",
                 "BtnIntegralExchange:Button=积分兑换", "BtnRecharge:Button=充值", "BtnBack:Button=返回"));
-            // MainGroup comes after UserCenterGroup and before ServiceCentreGroup in the list: SetView
-            // resets UIInfo.BeforeViewType inside its loop, so a later match of the other target would open too.
             screens.Add(Screen<MainGroup>(root, UIViewType.MainGroup, false,
                 "BtnUserCenter:Button=会员中心", "BtnHelp:Button=帮助", "BtnScan:Button=扫一扫", "BtnStart:Button=开始涂色",
                 "BtnStart (1):Button=趣味涂色", "BtnAnimation:Button=动画", "BtnLookSample:Button=看样例", "BtnHowToPaly:Button=玩法"));

@@ -27,7 +27,7 @@ public class AnimationGroup : UIViewBase
     public override void OnClose()
     {
         base.OnClose();
-        gameObject.SetActive(true);
+        gameObject.SetActive(false);
     }
 
     public override void OnOpen()

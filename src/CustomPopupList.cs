@@ -105,9 +105,11 @@ public class CustomPopupList : MonoBehaviour
             grid.Reposition();
             grid.repositionNow = true;
         }
-        // defaultIndex must lie in the range 0 to length - 1, or the lookup throws; only the label
-        // changes here, not CurrentValue.
+        // defaultIndex must lie in the range 0 to length - 1, or the lookup throws; the selection
+        // follows the label.
         lblText.text = grid.GetChildList()[defaultIndex].Find("Label").GetComponent<UILabel>().text;
+        CurrentIndex = defaultIndex;
+        CurrentValue = lblText.text;
     }
     /// <summary>
     /// The clicked item's position among the grid's children gives the index, so the child order

@@ -46,6 +46,7 @@ public class IntegralExchangeGroup : UIViewBase
 	public override void OnRefresh()
 	{
 		base.OnRefresh();
+		LoginServerBack.Instance.OnGetPlayerInfo -= Instance_OnGetPlayerInfo;
 		LoginServerBack.Instance.OnGetPlayerInfo += Instance_OnGetPlayerInfo;
 	}
 

@@ -125,7 +125,7 @@ public static class LoadingOrError
 			RunAction = null;
 		}
 
-		messageBox.transform.Find ("ContentLabel").GetComponent<UILabel> ().text = message;
+		messageBox.transform.Find ("ContentLabel").GetComponent<UILabel> ().text = Localization.Get (message);
 		UIEventListener.Get (messageBox.transform.Find ("OKButton").gameObject).onClick = ClickMessageBoxButton;
 	}
 
@@ -163,9 +163,8 @@ public static class LoadingOrError
 		}
 		RunAction = action;
 
-		// The text goes through Localization here, but the plain overload shows its message
-		// unlocalized. The queue check in ClickMessageBoxButton compares against the localized
-		// string.
+		// The text goes through Localization here as in the plain overload, and the queue check in
+		// ClickMessageBoxButton compares against the localized string.
 		messageBox.transform.Find ("ContentLabel").GetComponent<UILabel> ().text = Localization.Get (message);
 		UIEventListener.Get (messageBox.transform.Find ("OKButton").gameObject).onClick = ClickMessageBoxButton;
 	}
@@ -269,12 +268,16 @@ public static class LoadingOrError
 	}
 
 	/// <summary>
-	/// This uses the same choiceBox field as the ordinary choice dialog. If a ChoiceBox already
-	/// exists, no password prefab is created and the PasswordInput lookup runs on the existing box.
+	/// This uses the same choiceBox field as the ordinary choice dialog. An ordinary ChoiceBox still
+	/// open has no PasswordInput, so it is replaced by the password box.
 	/// </summary>
 	public static void ShowChicePasswordBoxTip (Action action)
 	{
 		parent = GameObject.Find ("TipsContainer");
+		if (choiceBox != null && choiceBox.transform.Find ("PasswordInput") == null) {
+			NGUITools.Destroy (choiceBox);
+			choiceBox = null;
+		}
 		if (choiceBox == null) {
 			choiceBox = NGUITools.AddChild (parent, Resources.Load<GameObject> ("Prefabs/UITip/PasswordChoiceBox"));
 			choiceBox.transform.parent = GameObject.Find ("TipsContainer").transform;
@@ -404,6 +407,9 @@ public static class LoadingOrError
 		} else {
 			requestAgainsTip.SetActive (true);
 		}
+		if (RunAction != null) {
+			RunAction = null;
+		}
 		requestAgainsTip.transform.Find ("ContentLabel").GetComponent<UILabel> ().text = Localization.Get (message);
 		UIEventListener.Get (requestAgainsTip.transform.Find ("CancelButton").gameObject).onClick = ClickDecliningInvitationsButton;
 	}
@@ -434,8 +440,10 @@ public static class LoadingOrError
 		
 	private static void ClickDecliningInvitationsButton (GameObject go = null)
 	{
-		// The request tip is destroyed, so the callback saved by the callback overload is left in
-		// RunAction without being run.
+		// The tip's one button runs the callback that the callback overload saved.
+		if (RunAction != null) {
+			RunAction.Invoke ();
+		}
 		NGUITools.Destroy (requestAgainsTip);
 	}
 

@@ -97,6 +97,7 @@ public class MainGroup : UIViewBase
 	public override void OnRefresh ()
 	{
 		base.OnRefresh ();
+		LoginServerBack.Instance.OnGetPlayerInfo -= Instance_OnGetPlayerInfo;
 		LoginServerBack.Instance.OnGetPlayerInfo += Instance_OnGetPlayerInfo;
 	}
 

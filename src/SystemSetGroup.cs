@@ -171,6 +171,7 @@ public class SystemSetGroup : UIViewBase
         // Clears only Unity's download cache, the same store measured by Caching.spaceOccupied
         // above.
         Caching.CleanCache();
+        OnRefresh();
     }
 
     private void OnQuitLogin()

@@ -17,6 +17,9 @@ public class UILoadingError : MonoBehaviour
     static GameObject tip;
     static GameObject tipIcon;
     static TweenPosition errorTweenPos;
+    // 选择提示自己的渐显和位移，不与错误提示共用
+    static TweenAlpha tipTween;
+    static TweenPosition tipTweenPos;
 
     static GameObject ErrorIcon;
     //提示
@@ -71,8 +74,8 @@ public class UILoadingError : MonoBehaviour
         UILabel ErrorLabel = error.transform.Find("Sprite/LblError").GetComponent<UILabel>();
         ErrorLabel.text = mError;
 
-        // A new TweenAlpha is added on each call; the static field tracks only the newest, so
-        // overlapping notices can leave earlier ones undestroyed.
+        // The fade of a notice still showing is dropped, so only the new notice's tween runs.
+        Destroy(error.GetComponent<TweenAlpha>());
         errorTween = error.AddComponent<TweenAlpha>();
         errorTween.duration = 0.3f;
         errorTween.from = 0;
@@ -127,6 +130,7 @@ public class UILoadingError : MonoBehaviour
         {
             IconSprite.spriteName = "tanhao _Tip";
         }
+        Destroy(ErrorIcon.GetComponent<TweenAlpha>());
         errorTween = ErrorIcon.AddComponent<TweenAlpha>();
         errorTween.duration = 0.3f;
         errorTween.from = 0;
@@ -141,8 +145,9 @@ public class UILoadingError : MonoBehaviour
     }
     static void OnErrorIconForwardOver()
     {
-        // Removes the fade-in tween before adding the fade-out so the two do not fight over alpha.
-        Destroy(errorTween);
+        // Removes the fade-in tween that finished before adding the fade-out so the two do not
+        // fight over alpha.
+        Destroy(UITweener.current);
 
         errorTween = ErrorIcon.AddComponent<TweenAlpha>();
         errorTween.duration = 0.3f;
@@ -158,7 +163,7 @@ public class UILoadingError : MonoBehaviour
 
     static void OnErrorForwardOver()
     {
-        Destroy(errorTween);
+        Destroy(UITweener.current);
 
         errorTween = error.AddComponent<TweenAlpha>();
         errorTween.duration = 0.3f;
@@ -177,9 +182,9 @@ public class UILoadingError : MonoBehaviour
     /// </summary>
     static void OnReverseOver()
     {
-        Destroy(errorTween);
+        Destroy(UITweener.current);
 
-        errorTweenPos.ResetToBeginning();
+        UITweener.current.GetComponent<TweenPosition>().ResetToBeginning();
     }
 
 
@@ -213,16 +218,16 @@ public class UILoadingError : MonoBehaviour
         {
             Action = mAction;
         }
-        errorTween = tip.AddComponent<TweenAlpha>();
-        errorTween.duration = 0.3f;
-        errorTween.from = 0;
-        errorTween.to = 1;
-        errorTween.onFinished.Clear();
-        errorTween.enabled = true;
-        errorTween.PlayForward();
+        tipTween = tip.AddComponent<TweenAlpha>();
+        tipTween.duration = 0.3f;
+        tipTween.from = 0;
+        tipTween.to = 1;
+        tipTween.onFinished.Clear();
+        tipTween.enabled = true;
+        tipTween.PlayForward();
 
-        errorTweenPos = tip.GetComponent<TweenPosition>();
-        errorTweenPos.enabled = true;
+        tipTweenPos = tip.GetComponent<TweenPosition>();
+        tipTweenPos.enabled = true;
 
         UILabel Title = tip.transform.Find("LblTitle").GetComponent<UILabel>();
         UILabel ErrorLabel = tip.transform.Find("LblError").GetComponent<UILabel>();
@@ -235,9 +240,9 @@ public class UILoadingError : MonoBehaviour
     }
     static void OnTipReverseOver()
     {
-        Destroy(errorTween);
+        Destroy(tipTween);
 
-        errorTweenPos.ResetToBeginning();
+        tipTweenPos.ResetToBeginning();
     }
     /// <summary>
     /// 选择提示
@@ -265,16 +270,16 @@ public class UILoadingError : MonoBehaviour
         {
             Action = mAction;
         }
-        errorTween = tipIcon.AddComponent<TweenAlpha>();
-        errorTween.duration = 0.3f;
-        errorTween.from = 0;
-        errorTween.to = 1;
-        errorTween.onFinished.Clear();
-        errorTween.enabled = true;
-        errorTween.PlayForward();
+        tipTween = tipIcon.AddComponent<TweenAlpha>();
+        tipTween.duration = 0.3f;
+        tipTween.from = 0;
+        tipTween.to = 1;
+        tipTween.onFinished.Clear();
+        tipTween.enabled = true;
+        tipTween.PlayForward();
 
-        errorTweenPos = tipIcon.GetComponent<TweenPosition>();
-        errorTweenPos.enabled = true;
+        tipTweenPos = tipIcon.GetComponent<TweenPosition>();
+        tipTweenPos.enabled = true;
 
         UILabel Title = tipIcon.transform.Find("LblTitle").GetComponent<UILabel>();
         UILabel ErrorLabel = tipIcon.transform.Find("LblError").GetComponent<UILabel>();
@@ -304,14 +309,13 @@ public class UILoadingError : MonoBehaviour
     static void OnOK()
     {
         
-        // The action runs before the panels hide, and it stays set, so the next OK without a new
-        // action runs it again.
+        // The action runs before the panels hide, and is cleared so the next OK without a new
+        // action does not run it again.
         if (Action != null)
         {
             Action();
         }
-        // Destroys whichever tween errorTween holds now, which may belong to a notice rather than
-        // this prompt.
+        Action = null;
         OnTipReverseOver();
         if (tip != null)
         {
@@ -334,7 +338,6 @@ public class UILoadingError : MonoBehaviour
         {
             tipIcon.SetActive(false);
         }
-        // Only cancel clears the action; OK keeps it.
         Action = null;
     }
 
@@ -359,8 +362,9 @@ public class UILoadingError : MonoBehaviour
         UILabel ErrorLabel = tip.transform.Find("LblError").GetComponent<UILabel>();
         ErrorLabel.text = mTipContent;
         Title.text = mTipTitle;
-        // Assigning onClick replaces the listener handler, but handlers added by the action
-        // variant on UIButton.onClick still fire too.
+        // The action variant's handlers on UIButton.onClick are removed, so only these run.
+        EventDelegate.Remove(tip.transform.Find("BtnOk").GetComponent<UIButton>().onClick, OnOK);
+        EventDelegate.Remove(tip.transform.Find("BtnCancel").GetComponent<UIButton>().onClick, OnCancel);
         UIEventListener.Get(tip.transform.Find("BtnOk").gameObject).onClick = OnOK_NotAction;
         UIEventListener.Get(tip.transform.Find("BtnCancel").gameObject).onClick = OnCancel_NotAction;
 
@@ -431,8 +435,9 @@ public class UILoadingError : MonoBehaviour
         {
             DownLoading.SetActive(true);
         }
-        // Re-fetched on every show but never reset, so a reused panel keeps its old value.
+        // Re-fetched and reset on every show, so a reused panel starts empty.
         DownLoadingSlider = DownLoading.transform.Find("Slider").GetComponent<UISlider>();
+        DownLoadingSlider.value = 0;
     }
     public static void UpdateDownLoadingSlider(float mCount)
     {

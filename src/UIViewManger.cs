@@ -100,7 +100,8 @@ public class UIViewManger : MonoBehaviour
         for (int i = 0; i < uIViewList.Count; i++)
         {
             // When a back target is stored in UIInfo.BeforeViewType it overrides mOpenType, and is
-            // reset to None once used so the next switch behaves normally.
+            // reset to None once used so the next switch behaves normally. mOpenType then names the
+            // back target, so a later screen in the list is not opened as well.
             if (UIInfo.BeforeViewType != UIViewType.None)
             {
 
@@ -131,6 +132,7 @@ public class UIViewManger : MonoBehaviour
                     {
                         uIViewList[i].OnPlayForwardRight();
                     }
+                    mOpenType = UIInfo.BeforeViewType;
                     UIInfo.BeforeViewType = UIViewType.None;
                 }
 
@@ -205,10 +207,11 @@ public class UIViewManger : MonoBehaviour
 
     private IEnumerator RewardTip()
     {
-        // The tip appears two seconds after the call; calling again before closing it leaves the
-        // old tip behind because go is overwritten.
+        // The tip appears two seconds after the call. A tip still open is removed first, because
+        // the buttons of every tip close the one that go holds.
         yield return new WaitForSeconds(2);
         GameObject reward = Resources.Load<GameObject>("UI/RewardTip");
+        Destroy(go);
         go = Instantiate(reward);
         go.transform.SetParent(errorGroup);
         go.transform.localPosition = Vector3.zero;
@@ -239,14 +242,14 @@ public class UIViewManger : MonoBehaviour
     {
         WWW www = new WWW(mImageURL);
         yield return www;
-        // An error is only logged; the code below still runs because isDone is true after the
-        // yield.
+        // A failed download is only logged: its ID stays off DownLoadList, so a later download
+        // tries it again.
         if (www.error != null)
         {
             Debug.Log(www.error);
 
         }
-        if (www.isDone)
+        else if (www.isDone)
         {
            
             // The ID is marked downloaded before the file is written, so a failed write is not
@@ -265,6 +268,7 @@ public class UIViewManger : MonoBehaviour
             File.WriteAllBytes(imageFilePath, bytes);
             
         }
+        www.Dispose();
     }
 
     public void ClearSingleViewTween(UIViewType mType) {

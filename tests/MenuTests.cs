@@ -222,6 +222,13 @@ public class MenuTests : AppTest
         string output = Do("click SystemSetGroup/2", "click UITip/BtnOk");
         Assert.Contains("browser opens " + ServerData.APPUpdatePath, output);
         Assert.Contains("version=" + StandInServer.BackendServer.ServerAppVersion, ServerData.APPUpdatePath);
+
+        // A prompt without an action, and a plain prompt, do not run the update's action again.
+        UILoadingError.ShowTip(Text("message014"), Text("message015"), null);
+        Assert.DoesNotContain("browser opens", Do("click UITip/BtnOk"));
+        Do("click SystemSetGroup/2");
+        UILoadingError.ShowTip(Text("message014"), Text("message015"));
+        Assert.DoesNotContain("browser opens", Do("click UITip/BtnOk"));
     }
 
     [Fact]
@@ -234,6 +241,10 @@ public class MenuTests : AppTest
         string output = Do("click SystemSetGroup/2");
         Assert.Contains("LblError \"" + Text("message012") + "\"", Show());
         Assert.DoesNotContain("browser opens", output);
+
+        // The cache prompt, opened as the notice fades in and answered while it shows, leaves the notice to fade.
+        Do("wait 3", "click SystemSetGroup/2", "click SystemSetGroup/Cache", "wait 0.5", "click UITipIcon/BtnCancel", "wait 3");
+        Assert.DoesNotContain("LblError \"" + Text("message012") + "\"", Show());
     }
 
     [Fact]

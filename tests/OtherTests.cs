@@ -280,6 +280,7 @@ public class OtherTests : AppTest
         Transform grid = numbers.transform.Find("ScrollGroup/PopupScorll/Grid");
         Assert.Equal(new[] { "5", "6", "7" }, grid.GetComponent<UIGrid>().GetChildList().Select(t => t.Find("Label").GetComponent<UILabel>().text));
         Assert.Contains("PopupList/Label \"6\"", Show());
+        Assert.Equal((1, "6"), (numbers.CurrentIndex, numbers.CurrentValue));
         Do("tap 360 520");   // the list opens under its button, 40 pixels an item
         Do("wait 0.03");
         Assert.Contains("PopupList/Label \"7\"", Show());
@@ -318,6 +319,14 @@ public class OtherTests : AppTest
         Assert.Contains("TipsContainer/MessageBox/ContentLabel \"第一条\"", Show());
         Do("click TipsContainer/MessageBox/OKButton");
         Assert.Contains("TipsContainer/MessageBox/ContentLabel \"第二条\"", Show());
+        Do("click TipsContainer/MessageBox/OKButton");
+        Assert.DoesNotContain("MessageBox", Show());
+        LoadingOrError.AddMessageBox("error011");
+        LoadingOrError.AddMessageBox("第三条");
+        Do("wait 0.03");
+        Assert.Contains("TipsContainer/MessageBox/ContentLabel \"" + Localization.Get("error011") + "\"", Show());
+        Do("click TipsContainer/MessageBox/OKButton");
+        Assert.Contains("TipsContainer/MessageBox/ContentLabel \"第三条\"", Show());
         Do("click TipsContainer/MessageBox/OKButton");
         Assert.DoesNotContain("MessageBox", Show());
 
@@ -373,8 +382,10 @@ public class OtherTests : AppTest
         Assert.Equal(1, runs);
         Assert.DoesNotContain("ChoiceBox", Show());
 
+        LoadingOrError.ShowChoiceBoxTip("删除吗？", () => runs++);
         LoadingOrError.ShowChicePasswordBoxTip(() => runs++);
         Do("wait 0.03", "type PasswordChoiceBox/PasswordInput 1234");
+        Assert.DoesNotContain("TipsContainer/ChoiceBox", Show());
         Assert.Contains("TipsContainer/PasswordChoiceBox/PasswordInput [input] \"1234\"", Show());
         Do("click PasswordChoiceBox/OKButton");
         Assert.Equal(2, runs);
@@ -385,7 +396,10 @@ public class OtherTests : AppTest
         Assert.Contains("TipsContainer/RequestAgainst/ContentLabel \"" + Localization.Get("error020") + "\"", Show());
         Do("click RequestAgainst/CancelButton");
         Assert.DoesNotContain("RequestAgainst", Show());
-        Assert.Equal(2, runs);
+        Assert.Equal(3, runs);
+        LoadingOrError.ShowRequestAgainst("error020");
+        Do("wait 0.03", "click RequestAgainst/CancelButton");
+        Assert.Equal(3, runs);
     }
 
     [Fact]

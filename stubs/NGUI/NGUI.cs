@@ -33,6 +33,11 @@ public class EventDelegate
         return added;
     }
 
+    public static bool Remove(List<EventDelegate> list, Callback callback)
+    {
+        return list.RemoveAll(d => d.callback == callback) > 0;
+    }
+
     /// <summary>Runs each delegate of the list; the list may change while it runs.</summary>
     public static void Execute(List<EventDelegate> list)
     {
@@ -246,6 +251,9 @@ public abstract class UITweener : MonoBehaviour
 {
     public enum Style { Once, Loop }
 
+    /// <summary>The tweener whose onFinished list is running.</summary>
+    public static UITweener current;
+
     public Style style = Style.Once;
     public float duration = 1f;
     public float delay;
@@ -289,7 +297,9 @@ public abstract class UITweener : MonoBehaviour
         if (finished)
         {
             enabled = false;
+            current = this;
             EventDelegate.Execute(onFinished);
+            current = null;
         }
     }
 

@@ -97,6 +97,13 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Frees the download: its bytes and texture are gone.</summary>
+        public void Dispose()
+        {
+            body = new byte[0];
+            textureValue = null;
+        }
+
         public AssetBundle assetBundle
         {
             get
