@@ -356,12 +356,12 @@ public class ARUIManager : MonoBehaviour
 
         t.Compress(true);
         t.Apply();
+        Destroy(t);
 
 
         System.DateTime nowTime = System.DateTime.Now;
-        // The name ends in minute and second joined without padding, e.g. 5 min 7 s gives "57", so
-        // two shots can map to the same file and the later write replaces the earlier one.
-        string filename = string.Format("{0}_{1}.png", PlayerPrefs.GetString("imageid"), (nowTime.Minute.ToString()) + (nowTime.Second).ToString());
+        // The name ends in the date and time to the millisecond, so each shot keeps a file of its own.
+        string filename = string.Format("{0}_{1}.png", PlayerPrefs.GetString("imageid"), nowTime.ToString("yyyyMMddHHmmssfff"));
 
         if (Application.platform == RuntimePlatform.Android)
         {
@@ -433,8 +433,8 @@ public class ARUIManager : MonoBehaviour
             if (file.Name.Contains(".mp4") && file.Name.Length > 5 && !file.Name.Contains("_"))
             {
                 string oldPath = UIViewManger.SavePath + "/" + file.Name;
-                System.DateTime nowTime = System.DateTime.Now;
-                string newPath = UIViewManger.SavePath + "/" + PlayerPrefs.GetString("imageid") + "_" + nowTime.Minute + nowTime.Second + ".mp4";
+                // Named by the time the clip was written, to the millisecond, so clips waiting together get names of their own.
+                string newPath = UIViewManger.SavePath + "/" + PlayerPrefs.GetString("imageid") + "_" + file.LastWriteTime.ToString("yyyyMMddHHmmssfff") + ".mp4";
                 System.IO.File.Move(oldPath, newPath);
             }
 

@@ -30,8 +30,6 @@ public class FileText : MonoBehaviour {
     {
         if (File.Exists(UIViewManger.FilePath + "/" + Localization.Get("message010")))
         {
-            // LoadFile gives null if the file cannot be opened, and the Count read below then
-            // throws.
             ServerData.ModelInfo = LoadFile(UIViewManger.FilePath + "/" + Localization.Get("message010"));
             for (int i = 0; i < ServerData.ModelInfo.Count; i++)
             {
@@ -58,7 +56,7 @@ public class FileText : MonoBehaviour {
         }
         catch (System.Exception)
         {
-            return null;
+            throw;
         }
 
         string line;

@@ -84,6 +84,9 @@ public class Load : MonoBehaviour
         if (singleModelURL.error != null)
         {
             Debug.Log(singleModelURL.error);
+            isStartDownload = false;
+            loading.SetActive(false);
+            yield break;
         }
         if (singleModelURL.isDone)
         {
@@ -133,6 +136,7 @@ public class Load : MonoBehaviour
         if (www.error != null)
         {
             Debug.LogError(www.error);
+            yield break;
         }
         if (www.isDone)
         {

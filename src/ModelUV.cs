@@ -118,6 +118,7 @@ public class ModelUV : MonoBehaviour {
          RenderTexture.active = null;
          GameObject.Destroy(mRender);
 		 byte[] bytes = mTexture.EncodeToPNG();
+		 GameObject.Destroy(mTexture);
 		 destination="storage/sdcard0/DCIM/Camera/ARphoto";
 
 		if(!Directory.Exists(destination))

@@ -351,6 +351,7 @@ public class TargetManager : MonoBehaviour
         center = tex.GetPixel(tex.width / 2, tex.height / 2);       //屏幕中点
         leftCenter = tex.GetPixel(tex.width / 2 - 5, tex.height / 2); //屏幕左中点
         rightCenter = tex.GetPixel(tex.width / 2 + 5, tex.height / 2); //屏幕右中点
+        Destroy(tex);
 
 
         if (leftUp.r >= 0.8f && leftUp.g >= 0.8f && leftUp.b >= 0.8f && leftUp.a >= 0.8f && leftDown.r >= 0.8f && leftDown.g >= 0.8f && leftDown.b >= 0.8f && leftDown.a >= 0.8f && rightUp.r >= 0.8f && rightUp.g >= 0.8f && rightUp.b >= 0.8f && rightUp.a >= 0.8f && rightDown.r >= 0.8f && rightDown.g >= 0.8f && rightDown.b >= 0.8f && rightDown.a >= 0.8f && center.r < 0.9f && center.g < 0.9f && center.b < 0.9f && center.a == 1&&center.r > 0&&center.g>0&&center.b>0&&center.a>0&&leftCenter.r<0.9f && leftCenter.g<0.9f && leftCenter.b<0.9f && leftCenter.a == 1 && leftCenter.r > 0 && leftCenter.g > 0 && leftCenter.b > 0 && leftCenter.a > 0 && rightCenter.r < 0.9f && rightCenter.g < 0.9f && rightCenter.b < 0.9f && rightCenter.a == 1 && rightCenter.r > 0 && rightCenter.g > 0 && rightCenter.b > 0 && rightCenter.a > 0)

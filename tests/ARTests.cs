@@ -230,6 +230,13 @@ public class ARTests : AlbumTest
         Assert.True(image.LoadImage(File.ReadAllBytes(shot)));
         Assert.Equal(1280, image.height);
         Assert.Equal(0.8f, image.GetPixel(360, 640).r, 2);
+
+        // Shots taken an hour before, at the minutes and seconds the clock is about to show, keep their files.
+        System.DateTime hourAgo = System.DateTime.Now.AddHours(-1);
+        string[] older = Enumerable.Range(0, 30).Select(s => hourAgo.AddSeconds(s)).Select(t => Daxiang + "_" + t.Minute + t.Second + ".png").ToArray();
+        foreach (string name in older) File.WriteAllText(Path.Combine(Album, name), "older shot");
+        Do("click BtnScreenShot", "wait 0.1");
+        Assert.All(older, name => Assert.Equal("older shot", File.ReadAllText(Path.Combine(Album, name))));
     }
 
     [Fact]
@@ -265,6 +272,12 @@ public class ARTests : AlbumTest
         Assert.Empty(Engine.Errors);
         Assert.Equal("older clip", File.ReadAllText(Path.Combine(Album, Feiji + "_101.mp4")));
         Assert.Single(Directory.GetFiles(Album, Daxiang + "_*.mp4"));
+
+        // Back to the menu before the clip is named leaves it unnamed; the next recording names both.
+        Do("click BtnCapScreen", "wait 1.1", "click REC/BtnStop", "click ButtonGroup/BtnBack", "wait 0.3",
+           "click MainGroup/BtnStart", "wait 0.5", "target " + Daxiang, "wait 0.3", "click BtnCapScreen", "wait 1.1", "click REC/BtnStop", "wait 2.1");
+        Assert.Empty(Engine.Errors);
+        Assert.Equal(3, Directory.GetFiles(Album, Daxiang + "_*.mp4").Length);
     }
 
     [Fact]
