@@ -27,7 +27,7 @@ public class Huoche : TargetBase {
     {
         base.Update ();
 
-        // Holds once per play, which rests on base.PlayAnimation having started the play clip.
+        // Holds once per play, when the clip PlayAnimation started has run through.
         if (stateInfo.normalizedTime >= 1.0f && stateInfo.IsName(needPlayAnimationName))
         {
             animator.Play(idleAnimationName);
@@ -47,12 +47,17 @@ public class Huoche : TargetBase {
             {
                 roateList[i].enabled = false;
             }
+            for (int i = 0; i < parList.Count; i++)
+            {
+                parList[i].Stop();
+            }
         }
     }
 
     public override void PlayAnimation ()
     {
         base.PlayAnimation ();
+        animator.Play(needPlayAnimationName);
 
         // Rotators start first, so a null particle entry still leaves them spinning.
         for (int i = 0; i < roateList.Count; i++)

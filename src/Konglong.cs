@@ -30,6 +30,10 @@ public class Konglong : TargetBase
         if (stateInfo.normalizedTime >= 1f && stateInfo.IsName(needPlayAnimationName))
         {
             animator.Play(idleAnimationName);
+            if (isHide)
+            {
+                hideObject.SetActive(true);
+            }
             // Unity's bool test is false for a null or destroyed object, so lights is optional.
             if (lights)
             {

@@ -29,6 +29,10 @@ public class Mifeng : TargetBase
         if (stateInfo.normalizedTime >= 1f && stateInfo.IsName(needPlayAnimationName))
         {
             animator.Play(idleAnimationName);
+            if (isHide)
+            {
+                hideObject.SetActive(true);
+            }
             // Unity's bool test is false for null or destroyed objects, so lights is optional.
             if (lights)
             {

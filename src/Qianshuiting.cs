@@ -29,7 +29,10 @@ public class Qianshuiting : TargetBase
         if (stateInfo.normalizedTime >= 1f && stateInfo.IsName(needPlayAnimationName))
         {
             animator.Play(idleAnimationName);
-            hideObject.SetActive(true);
+            if (isHide)
+            {
+                hideObject.SetActive(true);
+            }
             if (lights)
             {
                 lights.SetActive(false);
@@ -38,9 +41,8 @@ public class Qianshuiting : TargetBase
     }
     public override void PlayAnimation()
     {
-        // The clip is not started here; the idle reset needs a state named needPlayAnimationName
-        // to be entered.
         base.PlayAnimation();
+        animator.Play(needPlayAnimationName);
         for (int i = 0; i < parList.Count; i++)
         {
             parList[i].Play();

@@ -36,6 +36,10 @@ public class Reqiqiu01 : TargetBase
                 {
                     lights.SetActive(false);
                 }
+                for (int i = 0; i < roateList.Count; i++)
+                {
+                    roateList[i].enabled = false;
+                }
             }
         }
     }

@@ -47,6 +47,7 @@ public class Xiaoche : TargetBase {
 	public override void PlayAnimation ()
 	{
 		base.PlayAnimation ();
+		animator.Play(needPlayAnimationName);
 		// Enables every rotator for the action. An empty roateList changes nothing.
 		for (int i = 0; i < roateList.Count; i++)
 		{

@@ -24,6 +24,8 @@ public class ModelTests : AppTest
 
     static bool ParticlesPlaying(GameObject model) { return model.transform.Find("Particles").GetComponent<ParticleSystem>().isPlaying; }
 
+    static bool Spinning(GameObject model) { return model.transform.Find("Rotor").GetComponent<Roate>().enabled; }
+
     [Fact]
     public void EveryModelClassWakesUpdatesAndPlaysWithoutError()
     {
@@ -36,6 +38,24 @@ public class ModelTests : AppTest
         foreach (TargetBase model in models) model.PlayAnimation();
         Do("wait 0.5");
         Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void PatternA_ATapPlaysTheClipWhoseEndUndoesTheTap()
+    {
+        foreach (Type type in new[] { typeof(Mifeng), typeof(Konglong), typeof(Xiaoche) })
+        {
+            GameObject model = Live(type);
+            model.GetComponent<TargetBase>().PlayAnimation();
+            Do("wait 0.1");
+            Assert.Equal("play", Clip(model));
+            Assert.False(Shown(model, "Hide"));
+            Do("wait 1");
+            Assert.Equal("idle", Clip(model));
+            Assert.True(Shown(model, "Hide"));
+            Assert.False(Shown(model, "Lights"));
+            Assert.False(Spinning(model));
+        }
     }
 
     [Fact]
@@ -75,6 +95,13 @@ public class ModelTests : AppTest
         Assert.False(Shown(model, "Lights"));
         Assert.Equal(2f, dog.time);
         Assert.False(dog.isPlay);
+
+        GameObject balloon = Live(typeof(Reqiqiu01));
+        balloon.GetComponent<TargetBase>().PlayAnimation();
+        Do("wait 0.1");
+        Assert.True(Spinning(balloon));
+        Do("wait 2");
+        Assert.False(Spinning(balloon));
     }
 
     [Fact]

@@ -355,6 +355,7 @@ namespace UnityEngine
         }
 
         public void Play() { startTime = Engine.Time; }
+        public void Stop() { startTime = float.NegativeInfinity; }
     }
 
     public sealed class AudioSource : Behaviour
