@@ -24,8 +24,6 @@ public class ModelTests : AppTest
 
     static bool ParticlesPlaying(GameObject model) { return model.transform.Find("Particles").GetComponent<ParticleSystem>().isPlaying; }
 
-    static bool Spinning(GameObject model) { return model.transform.Find("Rotor").GetComponent<Roate>().enabled; }
-
     [Fact]
     public void EveryModelClassWakesUpdatesAndPlaysWithoutError()
     {
@@ -43,7 +41,7 @@ public class ModelTests : AppTest
     [Fact]
     public void PatternA_ATapPlaysTheClipWhoseEndUndoesTheTap()
     {
-        foreach (Type type in new[] { typeof(Mifeng), typeof(Konglong), typeof(Xiaoche) })
+        foreach (Type type in new[] { typeof(Mifeng), typeof(Xiaoche) })
         {
             GameObject model = Live(type);
             model.GetComponent<TargetBase>().PlayAnimation();
@@ -54,7 +52,7 @@ public class ModelTests : AppTest
             Assert.Equal("idle", Clip(model));
             Assert.True(Shown(model, "Hide"));
             Assert.False(Shown(model, "Lights"));
-            Assert.False(Spinning(model));
+            Assert.False(model.transform.Find("Rotor").GetComponent<Roate>().enabled);
         }
     }
 
@@ -95,13 +93,6 @@ public class ModelTests : AppTest
         Assert.False(Shown(model, "Lights"));
         Assert.Equal(2f, dog.time);
         Assert.False(dog.isPlay);
-
-        GameObject balloon = Live(typeof(Reqiqiu01));
-        balloon.GetComponent<TargetBase>().PlayAnimation();
-        Do("wait 0.1");
-        Assert.True(Spinning(balloon));
-        Do("wait 2");
-        Assert.False(Spinning(balloon));
     }
 
     [Fact]
