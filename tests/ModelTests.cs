@@ -39,6 +39,24 @@ public class ModelTests : AppTest
     }
 
     [Fact]
+    public void PatternA_ATapPlaysTheClipWhoseEndUndoesTheTap()
+    {
+        foreach (Type type in new[] { typeof(Mifeng), typeof(Xiaoche) })
+        {
+            GameObject model = Live(type);
+            model.GetComponent<TargetBase>().PlayAnimation();
+            Do("wait 0.1");
+            Assert.Equal("play", Clip(model));
+            Assert.False(Shown(model, "Hide"));
+            Do("wait 1");
+            Assert.Equal("idle", Clip(model));
+            Assert.True(Shown(model, "Hide"));
+            Assert.False(Shown(model, "Lights"));
+            Assert.False(model.transform.Find("Rotor").GetComponent<Roate>().enabled);
+        }
+    }
+
+    [Fact]
     public void PatternB_ATapPlaysParticlesButNotTheClipWhichIdlesWhenItsOwnPassEnds()
     {
         GameObject model = Live(typeof(Feiji), "play");
