@@ -2,8 +2,9 @@ using EasyAR;
 using UnityEngine;
 
 /// <summary>
-/// Each frame this shows the model in zhen at the same index as the active object in Target. zhen
-/// must be at least as long as Target.
+/// Each frame this picks the model in zhen at the same index as the active object in Target
+/// (TargetManager.ZhiquTarget) and raises it; TargetManager turns it on once the page is unlocked.
+/// zhen must be at least as long as Target.
 /// </summary>
 public class ZSetactive : MonoBehaviour
 {
