@@ -57,7 +57,7 @@ public class TouchShow : MonoBehaviour
         {
             // Called every frame while dragging, so the rotation rate follows the frame rate times
             // the mouse axis.
-            WhoShouldShow();
+            RotateModels();
         }
         else
         {
@@ -65,7 +65,7 @@ public class TouchShow : MonoBehaviour
         }
     }
 
-    private void WhoShouldShow()
+    private void RotateModels()
     {
         // The same x and y go to every model; the loop leaves index at the last element, or -1
         // when modle is empty.

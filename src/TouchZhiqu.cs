@@ -54,7 +54,7 @@ public class TouchZhiqu : MonoBehaviour
         if (Input.GetMouseButton(0) && isDrag)
         {
             // Every model rotates together each frame while the drag lasts.
-            WhoShouldShow();
+            RotateModels();
         }
         else
         {
@@ -62,7 +62,7 @@ public class TouchZhiqu : MonoBehaviour
         }
     }
 
-    private void WhoShouldShow()
+    private void RotateModels()
     {
         for (int i = 0; i < modle.Length; i++)
         {
