@@ -110,13 +110,11 @@ public class ModelShowManager : UIViewBase
 
 	int GetNowShowModel()
 	{
-		int index = -1;
 		for (int i = 0; i < models.childCount; i++)
 		{
 			if (models.GetChild(i).gameObject.activeSelf == true)
 			{
-				index = i;
-				return index;
+				return i;
 			}
 		}
 		return -1;
