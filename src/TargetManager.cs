@@ -192,18 +192,18 @@ public class TargetManager : MonoBehaviour
     void OnPressed(GameObject go, bool isPrssed)
     {
         Debug.Log(go.name);
-        Touch[] tmp = Input.touches;
+        Touch[] touches = Input.touches;
         if (isPrssed)
         {
             isPressed = false;
 
-            if (tmp.Length == 0)
+            if (touches.Length == 0)
             {
                 startTouchPos = Input.mousePosition;
             }
             else
             {
-                startTouchPos = tmp[0].position;
+                startTouchPos = touches[0].position;
             }
 
             ray = Camera.main.ScreenPointToRay(Input.mousePosition);
@@ -212,13 +212,13 @@ public class TargetManager : MonoBehaviour
         {
             isPressed = true;
 
-            if (tmp.Length == 0)
+            if (touches.Length == 0)
             {
                 endTouchPos = Input.mousePosition;
             }
             else
             {
-                endTouchPos = tmp[0].position;
+                endTouchPos = touches[0].position;
             }
 
             RaycastHit hit;
@@ -244,17 +244,17 @@ public class TargetManager : MonoBehaviour
         }
     }
 
-    void RayHitResult(GameObject temp)
+    void RayHitResult(GameObject go)
     {
-        target = temp.GetComponent<TargetBase>();
+        target = go.GetComponent<TargetBase>();
         if (target == null)
         {
             return;
         }
 
-        float x = Vector3.Distance(endTouchPos, startTouchPos);
+        float distance = Vector3.Distance(endTouchPos, startTouchPos);
 
-        if (isPressed&&x < 1)
+        if (isPressed&&distance < 1)
         {
             target.PlayAnimation();
         }
