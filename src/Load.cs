@@ -43,7 +43,7 @@ public class Load : MonoBehaviour
         GameObject load = Resources.Load<GameObject>(path);
         if (loading == null)
         {
-            loading = GameObject.Instantiate(load) as GameObject;
+            loading = GameObject.Instantiate(load);
             loading.transform.SetParent(loadingParent);
             loading.transform.eulerAngles = new Vector3(0, 0, -90);
             loading.transform.localPosition = Vector3.zero;
