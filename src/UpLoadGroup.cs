@@ -215,7 +215,7 @@ public class UpLoadGroup : UIViewBase
         videoPlayer.Path = "file://" + UIViewManger.SavePath + "/" + UIViewManger.Instance.upLoadVideoList;
         videoPlayer.EnableAutoPlay = true;
         videoPlayer.EnableLoop = false;
-        videoPlayer.Type = VideoPlayer.VideoType.Common;
+        videoPlayer.Type = VideoPlayer.VideoType.Normal;
         videoPlayer.VideoScaleMode = VideoPlayerBehaviour.ScaleMode.StretchToFill;
         videoPlayer.Open();
         videoPlayer.Play();

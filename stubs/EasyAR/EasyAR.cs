@@ -164,7 +164,7 @@ namespace EasyAR
 
     public class VideoPlayer
     {
-        public enum VideoType { Normal, Common }
+        public enum VideoType { Normal }
     }
 
     /// <summary>
