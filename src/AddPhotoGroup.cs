@@ -121,8 +121,6 @@ public class AddPhotoGroup : UIViewBase
 
             Texture2D t = wwwPic.texture;
 
-            byte[] bytes = t.EncodeToPNG();
-
             go.name = name;
             go.GetComponent<UITexture>().mainTexture = t;
             go.transform.SetParent(grid.transform);

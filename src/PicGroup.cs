@@ -149,8 +149,7 @@ public class PicGroup : UIViewBase
         if (wwwPic.isDone)
         {
             GameObject go = Instantiate(texture);
-            Texture2D t = (Texture2D) wwwPic.texture;
-            byte[] bytes = t.EncodeToPNG();
+            Texture2D t = wwwPic.texture;
             go.name = name;
             go.GetComponent<UITexture>().mainTexture = t;
 
@@ -260,10 +259,7 @@ public class PicGroup : UIViewBase
         //视频
         else if (grid.GetChildList()[VideoManager.Instance.curIndex - 1].gameObject.tag == "Video")
         {
-            VideoPlayerBehaviour mBehaviour =
-                grid.GetChildList()[VideoManager.Instance.curIndex - 1].GetComponent<VideoPlayerBehaviour>();
-            string mBehaviour2 = grid.GetChildList()[VideoManager.Instance.curIndex - 1].name;
-            UIViewManger.Instance.upLoadVideoList = mBehaviour2;
+            UIViewManger.Instance.upLoadVideoList = grid.GetChildList()[VideoManager.Instance.curIndex - 1].name;
         }
         UIViewManger.Instance.imageType = ImageType.UpLoad;
         UIViewManger.Instance.SetView(viewType, UIViewType.UpLoadGroup, 1, 1);
@@ -287,10 +283,7 @@ public class PicGroup : UIViewBase
         //视频
         else if (grid.GetChildList()[VideoManager.Instance.curIndex - 1].gameObject.tag == "Video")
         {
-            VideoPlayerBehaviour mBehaviour =
-                grid.GetChildList()[VideoManager.Instance.curIndex - 1].GetComponent<VideoPlayerBehaviour>();
-            string mBehaviour2 = grid.GetChildList()[VideoManager.Instance.curIndex - 1].name;
-            UIViewManger.Instance.upLoadVideoList = mBehaviour2;
+            UIViewManger.Instance.upLoadVideoList = grid.GetChildList()[VideoManager.Instance.curIndex - 1].name;
         }
         UIViewManger.Instance.imageType = ImageType.Share;
         UIViewManger.Instance.SetView(viewType, UIViewType.UpLoadGroup, 1, 1);

@@ -60,7 +60,7 @@ public class UpLoadGroup : UIViewBase
         input.value = string.Empty;
         // With three or more grid children the photos are sent one at a time; each server reply
         // moves to the next. The grid also holds BtnAdd, so Count - 1 is the number of photos.
-        if (grid.GetChildList().Count >= (3))
+        if (grid.GetChildList().Count >= 3)
         {
             currentUpLoadIndex++;
             Debug.LogError("currentUpLoadIndex = " + currentUpLoadIndex + " Count = " + grid.GetChildList().Count);
@@ -284,9 +284,9 @@ public class UpLoadGroup : UIViewBase
                 Texture2D texture = (Texture2D)grid.GetChildList()[currentUpLoadIndex].GetComponent<UITexture>().mainTexture;
                 // Drops the last four characters of the texture name, e.g. "12_a.png" becomes
                 // "12_a".
-                name = (texture).name.Substring(0, texture.name.Length - 4);
+                name = texture.name.Substring(0, texture.name.Length - 4);
 
-                bytes = (texture).EncodeToPNG();
+                bytes = texture.EncodeToPNG();
                 if (UIViewManger.Instance.imageType == ImageType.Share)
                 {
                     StartCoroutine(HTTPStart.Instance.Post_Share(input.value, this.name, bytes, loadType));
