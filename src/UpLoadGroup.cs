@@ -23,7 +23,7 @@ public class UpLoadGroup : UIViewBase
     private int currentUpLoadIndex;
     private VideoPlayerBehaviour videoPlayer;
     private byte[] bytes;
-    private string name;
+    private string fileName;
     private DirectoryInfo folder;
     private string softFish = "softfish";
 
@@ -284,19 +284,19 @@ public class UpLoadGroup : UIViewBase
                 Texture2D texture = (Texture2D)grid.GetChildList()[currentUpLoadIndex].GetComponent<UITexture>().mainTexture;
                 // Drops the last four characters of the texture name, e.g. "12_a.png" becomes
                 // "12_a".
-                name = texture.name.Substring(0, texture.name.Length - 4);
+                fileName = texture.name.Substring(0, texture.name.Length - 4);
 
                 bytes = texture.EncodeToPNG();
                 if (UIViewManger.Instance.imageType == ImageType.Share)
                 {
-                    StartCoroutine(HTTPStart.Instance.Post_Share(input.value, this.name, bytes, loadType));
+                    StartCoroutine(HTTPStart.Instance.Post_Share(input.value, fileName, bytes, loadType));
                 }
                 else if (UIViewManger.Instance.imageType == ImageType.UpLoad)
                 {
                     // For uploads only the part before the first underscore is sent, e.g. "12_a"
                     // becomes "12".
-                    this.name = this.name.Split('_')[0];
-                    StartCoroutine(HTTPStart.Instance.Post_UpLoad(input.value, this.name, bytes, loadType));
+                    fileName = fileName.Split('_')[0];
+                    StartCoroutine(HTTPStart.Instance.Post_UpLoad(input.value, fileName, bytes, loadType));
                 }
                 if (grid.GetChildList().Count >= 3)
                 {
@@ -313,15 +313,15 @@ public class UpLoadGroup : UIViewBase
             st.Read(bytes, 0, bytes.Length);
             st.Close();
             // Drops the last four characters of the file name, e.g. "7_clip.mp4" becomes "7_clip".
-            name = UIViewManger.Instance.upLoadVideoList.Substring(0, UIViewManger.Instance.upLoadVideoList.Length - 4);
+            fileName = UIViewManger.Instance.upLoadVideoList.Substring(0, UIViewManger.Instance.upLoadVideoList.Length - 4);
             if (UIViewManger.Instance.imageType == ImageType.Share)
             {
-                StartCoroutine(HTTPStart.Instance.Post_Share(input.value, name, bytes, loadType));
+                StartCoroutine(HTTPStart.Instance.Post_Share(input.value, fileName, bytes, loadType));
             }
             else if (UIViewManger.Instance.imageType == ImageType.UpLoad)
             {
-                name = name.Split('_')[0];
-                StartCoroutine(HTTPStart.Instance.Post_UpLoad(input.value, this.name, bytes, loadType));
+                fileName = fileName.Split('_')[0];
+                StartCoroutine(HTTPStart.Instance.Post_UpLoad(input.value, fileName, bytes, loadType));
             }
             UILoadingError.ShowUpLaodingTip(1, 1, 1);
         }

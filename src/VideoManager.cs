@@ -202,8 +202,8 @@ public class VideoManager : MonoBehaviour
         // The file deleted is the one named exactly like the current page object, extension
         // included. If no file matches, nothing is deleted but the page is still removed.
         curFileName = trans.GetChild(curIndex - 1).name;
-        DirectoryInfo title = new DirectoryInfo(UIViewManger.SavePath);
-        FileInfo[] files = title.GetFiles();
+        DirectoryInfo folder = new DirectoryInfo(UIViewManger.SavePath);
+        FileInfo[] files = folder.GetFiles();
 
         for (int i = 0; i < files.Length; i++)
         {
