@@ -62,7 +62,7 @@ public class SystemSetGroup : UIViewBase
     private IEnumerator OpenLogin()
     {
         yield return new WaitForSeconds(5);
-        UILoadingError.ShowError(Localization.Get("error027"), 0);
+        UILoadingError.ShowError(Localization.Get("error027"), EnumErrorShow.Toast);
         UILoadingError.CloseLoading();
         UIViewManger.Instance.SetView(viewType, UIViewType.LoginGroup);
     }
