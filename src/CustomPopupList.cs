@@ -88,7 +88,7 @@ public class CustomPopupList : MonoBehaviour
         grid.GetChildList().Clear();
         for (int i = 0; i < length; i++)
         {
-            GameObject comp= Instantiate(item) as GameObject;
+            GameObject comp= Instantiate(item);
             comp.transform.SetParent(grid.transform);
             comp.transform.localPosition = Vector3.zero;
             comp.transform.localScale = Vector3.one;

@@ -75,7 +75,7 @@ public class CustomStrPop : MonoBehaviour
         grid.GetChildList().Clear();
         for (int i = 0; i < valueList.Length; i++)
         {
-            GameObject comp= Instantiate(item) as GameObject;
+            GameObject comp= Instantiate(item);
             comp.transform.SetParent(grid.transform);
             comp.transform.localPosition = Vector3.zero;
             comp.transform.localScale = Vector3.one;

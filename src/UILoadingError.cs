@@ -58,7 +58,7 @@ public class UILoadingError : MonoBehaviour
         {
             // Loaded only on the first call; later calls reactivate the same instance.
             GameObject go = Resources.Load<GameObject>("UI/UIError");
-            error = GameObject.Instantiate(go) as GameObject;
+            error = GameObject.Instantiate(go);
             // SetParent keeps world position by default, so local position, rotation and scale are
             // reset after.
             error.transform.SetParent(uiParent);
@@ -103,7 +103,7 @@ public class UILoadingError : MonoBehaviour
         if (ErrorIcon == null)
         {
             GameObject go = Resources.Load<GameObject>("UI/UIErrorIcon");
-            ErrorIcon = GameObject.Instantiate(go) as GameObject;
+            ErrorIcon = GameObject.Instantiate(go);
             ErrorIcon.transform.SetParent(uiParent);
             ErrorIcon.transform.localPosition = Vector3.zero;
             ErrorIcon.transform.localEulerAngles = Vector3.zero;
@@ -199,7 +199,7 @@ public class UILoadingError : MonoBehaviour
         if (tip == null)
         {
             GameObject go = Resources.Load<GameObject>("UI/UITip");
-            tip = GameObject.Instantiate(go) as GameObject;
+            tip = GameObject.Instantiate(go);
             tip.name = "UITip";
             tip.transform.SetParent(uiParent);
             tip.transform.localPosition = Vector3.zero;
@@ -255,7 +255,7 @@ public class UILoadingError : MonoBehaviour
         if (tipIcon == null)
         {
             GameObject go = Resources.Load<GameObject>("UI/UITipIcon");
-            tipIcon = GameObject.Instantiate(go) as GameObject;
+            tipIcon = GameObject.Instantiate(go);
             tipIcon.name = "UITipIcon";
             tipIcon.transform.SetParent(uiParent);
             tipIcon.transform.localPosition = Vector3.zero;
@@ -346,7 +346,7 @@ public class UILoadingError : MonoBehaviour
         if (tip == null)
         {
             GameObject go = Resources.Load<GameObject>("UI/UITip");
-            tip = GameObject.Instantiate(go) as GameObject;
+            tip = GameObject.Instantiate(go);
             tip.name = "UITip";
             tip.transform.SetParent(uiParent);
             tip.transform.localPosition = Vector3.zero;
@@ -390,7 +390,7 @@ public class UILoadingError : MonoBehaviour
         if (UpLoadingTip == null)
         {
             GameObject go = Resources.Load<GameObject>("UI/UIUpLoading");
-            UpLoadingTip = GameObject.Instantiate(go) as GameObject;
+            UpLoadingTip = GameObject.Instantiate(go);
             UpLoadingTip.transform.SetParent(uiParent);
             UpLoadingTip.transform.localPosition = Vector3.zero;
             UpLoadingTip.transform.localScale = Vector3.one;
@@ -426,7 +426,7 @@ public class UILoadingError : MonoBehaviour
         if (DownLoading == null)
         {
             GameObject go = Resources.Load<GameObject>("UI/UIDownLoading");
-            DownLoading = GameObject.Instantiate(go) as GameObject;
+            DownLoading = GameObject.Instantiate(go);
             DownLoading.transform.SetParent(uiParent);
             DownLoading.transform.localPosition = Vector3.zero;
             DownLoading.transform.localScale = Vector3.one;
@@ -459,7 +459,7 @@ public class UILoadingError : MonoBehaviour
             return;
         }
         GameObject go = Resources.Load<GameObject>("UI/Loading");
-        Loading = GameObject.Instantiate(go) as GameObject;
+        Loading = GameObject.Instantiate(go);
         Loading.transform.SetParent(uiParent);
         Loading.transform.localPosition = Vector3.zero;
         Loading.transform.localScale = Vector3.one;
