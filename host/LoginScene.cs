@@ -24,9 +24,9 @@ namespace Host
             server.AddComponent<FileText>();
             if (share)
             {
-                GameObject welneNia = Node(null, "ShareSDK");
-                welneNia.AddComponent<cn.sharesdk.unity3d.ShareSDK>();
-                welneNia.AddComponent<WelneNia>();
+                GameObject shareSdk = Node(null, "ShareSDK");
+                shareSdk.AddComponent<cn.sharesdk.unity3d.ShareSDK>();
+                shareSdk.AddComponent<ShareManager>();
             }
             return UiRoot();
         }

@@ -81,32 +81,32 @@ public class InviteFriendsGroup : UIViewBase
 
     private void OnWeChat()
     {
-        WelneNia.Instance.ShareFriends(Localization.Get("wwwappdownload"));
+        ShareManager.Instance.ShareFriends(Localization.Get("wwwappdownload"));
     }
 
     private void OnWeChatFriends()
     {
-        WelneNia.Instance.ShareFriends(Localization.Get("wwwappdownload"));
+        ShareManager.Instance.ShareFriends(Localization.Get("wwwappdownload"));
     }
 
     private void OnQQ()
     {
-        WelneNia.Instance.ShareFriends(Localization.Get("wwwappdownload"));
+        ShareManager.Instance.ShareFriends(Localization.Get("wwwappdownload"));
     }
 
     private void OnQQSpace()
     {
-        WelneNia.Instance.ShareFriends(Localization.Get("wwwappdownload"));
+        ShareManager.Instance.ShareFriends(Localization.Get("wwwappdownload"));
     }
 
     private void OnSina()
     {
-        WelneNia.Instance.ShareFriends(Localization.Get("wwwappdownload"));
+        ShareManager.Instance.ShareFriends(Localization.Get("wwwappdownload"));
     }
 
     private void OnEmail()
     {
-        WelneNia.Instance.ShareFriends(Localization.Get("wwwappdownload"));
+        ShareManager.Instance.ShareFriends(Localization.Get("wwwappdownload"));
     }
 
     #endregion

@@ -51,7 +51,7 @@ public class UpLoadGroup : UIViewBase
 
     private void Instance_OnShareBack()
     {
-        WelneNia.Instance.Share(Localization.Get("message016"), input.value, ServerData.SharePath);  
+        ShareManager.Instance.Share(Localization.Get("message016"), input.value, ServerData.SharePath);  
     }
 
     private void Instance_OnUpLoadBack()

@@ -2,8 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 
-public class WelneNia : MonoBehaviour {
-	public static WelneNia Instance;
+public class ShareManager : MonoBehaviour {
+	public static ShareManager Instance;
 	public GUISkin demoSkin;
 
     public cn.sharesdk.unity3d.ShareSDK ssdk;
