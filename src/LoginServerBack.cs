@@ -74,34 +74,34 @@ public class LoginServerBack : ServerAction
         switch (mNetPacket.error)
         {
 
-            case 1:
+            case OpCode.Error_Login:
                 UILoadingError.ShowError(Localization.Get("error005"), EnumErrorShow.Snackbar);
                 break;
-            case 3:
+            case OpCode.Error_LoginQiye:
                 UILoadingError.ShowError(Localization.Get("error005"), EnumErrorShow.Snackbar);
                 break;
-            case 5:
+            case OpCode.Error_Register:
                 UILoadingError.ShowError(Localization.Get("error031"), EnumErrorShow.Snackbar);
                 break;
-            case 8:
+            case OpCode.Error_Out:
                 UILoadingError.ShowError(Localization.Get("error022"), EnumErrorShow.Snackbar);
                 break;
-            case 10:
+            case OpCode.Error_UpLoadImage:
                 UILoadingError.ShowError(Localization.Get("error017"), EnumErrorShow.Snackbar);
                 break;
-            case 12:
+            case OpCode.Error_UpLoadVideo:
                 UILoadingError.ShowError(Localization.Get("error017"), EnumErrorShow.Snackbar);
                 break;
-            case 14:
+            case OpCode.Error_ShareImage:
                 UILoadingError.ShowError(Localization.Get("error017"), EnumErrorShow.Snackbar);
                 break;
-            case 16:
+            case OpCode.Error_ShareVideo:
                 UILoadingError.ShowError(Localization.Get("error017"), EnumErrorShow.Snackbar);
                 break;
-            case 18:
+            case OpCode.Error_Sgin:
                 UILoadingError.ShowError(Localization.Get("error014"), EnumErrorShow.Snackbar);
                 break;
-            case 20:
+            case OpCode.Error_AppUpdate:
                 if (message.Length == 12)
                 {
                     if (OnAppUpdate != null)
@@ -109,20 +109,20 @@ public class LoginServerBack : ServerAction
                 }
                 break;
 
-            case 22:
+            case OpCode.Error_FeedBack:
                 UILoadingError.ShowError(Localization.Get("error023"), EnumErrorShow.Snackbar);
                 break;
-            case 24:
+            case OpCode.Error_UserInfo:
                 UILoadingError.ShowError(Localization.Get("error020"));
                 break;
 
-            case 28:
+            case OpCode.Error_DownloadModel:
                 UILoadingError.ShowError(Localization.Get("error016"), EnumErrorShow.Snackbar);
                 break;
             case 39:
                 UILoadingError.ShowError(Localization.Get("error024"), EnumErrorShow.Snackbar);
                 break;
-            case 33:
+            case OpCode.Error_Password:
                 UILoadingError.ShowError(Localization.Get("error010"), EnumErrorShow.Snackbar);
                 break;
             case 42:
@@ -136,20 +136,20 @@ public class LoginServerBack : ServerAction
         switch (mNetPacket.status)
         {
 
-            case 6:
+            case OpCode.Succes_HaveRegister:
                 UILoadingError.ShowError(Localization.Get("error004"), EnumErrorShow.Snackbar);
                 break;
-            case -1:
+            case OpCode.Success_Login:
                 UILoadingError.ShowError(Localization.Get("error007"), EnumErrorShow.Toast);
                 if (OnLoginSuccess != null)
                     OnLoginSuccess();
                 break;
-            case 2:
+            case OpCode.Success_LoginQiye:
                 UILoadingError.ShowError(Localization.Get("error007"), EnumErrorShow.Toast);
                 if (OnLoginSuccessQiye != null)
                     OnLoginSuccessQiye();
                 break;
-            case 4:
+            case OpCode.Success_Register:
                 UILoadingError.ShowError(Localization.Get("error006"), EnumErrorShow.Toast);
                 ServerData.PlayerInfo = new PlayerInfo()
                 {
@@ -158,7 +158,7 @@ public class LoginServerBack : ServerAction
                 if (OnRegisterSuccess != null)
                     OnRegisterSuccess();
                 break;
-            case 7:
+            case OpCode.Succes_Out:
 
                 if (OnServerOutSuccess != null)
                 {
@@ -166,32 +166,32 @@ public class LoginServerBack : ServerAction
                     OnServerOutSuccess();
                 }
                 break;
-            case 9:
+            case OpCode.Success_UpLoadImage:
                 UILoadingError.ShowError(Localization.Get("error008"), EnumErrorShow.Toast);
                 ServerData.PlayerInfo.Integral = mNetPacket.jifen;
                 if (OnUpLoadBack != null)
                     OnUpLoadBack();
                 break;
-            case 11:
+            case OpCode.Succes_UpLoadVideo:
                 UILoadingError.ShowError(Localization.Get("error008"), EnumErrorShow.Toast);
                 if (OnUpLoadBack != null)
                     OnUpLoadBack();
                 break;
-            case 13:
+            case OpCode.Success_ShareImage:
                 UILoadingError.ShowError(Localization.Get("error008"), EnumErrorShow.Toast);
                 ServerData.SharePath = mNetPacket.shareimagepath;
                 ServerData.IsAddIntegral = mNetPacket.jifentype;
                 if (OnShareBack != null)
                     OnShareBack();
                 break;
-            case 15:
+            case OpCode.Success_ShareVideo:
                 UILoadingError.ShowError(Localization.Get("error008"), EnumErrorShow.Toast);
                 ServerData.SharePath = mNetPacket.sharevideopath;
                 ServerData.IsAddIntegral = mNetPacket.jifentype;
                 if (OnShareBack != null)
                     OnShareBack();
                 break;
-            case 17:
+            case OpCode.Success_Sgin:
                 //签到
                 UILoadingError.ShowError(Localization.Get("error021"), EnumErrorShow.Toast);
                 ServerData.PlayerInfo.Integral = mNetPacket.jifen;
@@ -199,7 +199,7 @@ public class LoginServerBack : ServerAction
                 if (OnSginBack != null)
                     OnSginBack();
                 break;
-            case 19:
+            case OpCode.Success_AppUpdate:
                 //app      
                 ServerData.APPUpdatePath = mNetPacket.apppath;
                 ServerData.ServerAppVersion = mNetPacket.appversion;
@@ -208,13 +208,13 @@ public class LoginServerBack : ServerAction
                     OnAppUpdate();
 
                 break;
-            case 21:
+            case OpCode.Success_FeedBack:
                 //意见反馈
                 UILoadingError.ShowError(Localization.Get("error011"));
                 if (OnFeedBack != null)
                     OnFeedBack();
                 break;
-            case 23:
+            case OpCode.Success_UserInfo:
                 //完善资料
                 ServerData.TaskInfo.UserData = mNetPacket.perfectmember;
                 if (OnTaskUserData != null)
@@ -232,7 +232,7 @@ public class LoginServerBack : ServerAction
                 if (OnDownLoad != null)
                     OnDownLoad();
                 break;
-            case 29:
+            case OpCode.Success_PlayerInfo:
                 //信息
                 ServerData.PlayerInfo = new PlayerInfo()
                 {
@@ -251,7 +251,7 @@ public class LoginServerBack : ServerAction
                 }
 
                 break;
-            case 31:
+            case OpCode.Success_Update:
                 //图片更新
                 ServerData.HotUpdate = mNetPacket.imagepath;
 
@@ -259,7 +259,7 @@ public class LoginServerBack : ServerAction
                     OnImageUpdate();
 
                 break;
-            case 35:
+            case OpCode.Success_Task:
                 //第一次获取该用户的签到记录         
                 ServerData.TaskInfo = new TaskInfo()
                 {
@@ -270,7 +270,7 @@ public class LoginServerBack : ServerAction
                 if (OnGetAllTaskType != null)
                     OnGetAllTaskType();
                 break;
-            case 34:
+            case OpCode.Success_NotRegister:
                 UILoadingError.ShowError(Localization.Get("error025"), EnumErrorShow.Snackbar);
                 break;
             case 38:
@@ -278,7 +278,7 @@ public class LoginServerBack : ServerAction
                 if (OnSubGoldBack != null)
                     OnSubGoldBack();
                 break;
-            case 40:
+            case OpCode.Success_AddIntegral:
                 ServerData.PlayerInfo.Integral = mNetPacket.jifen;
                 break;
 
