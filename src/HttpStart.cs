@@ -390,8 +390,7 @@ public class HTTPStart : MonoBehaviour
     public IEnumerator Post_APPUpdate()
     {
         WWWForm form = new WWWForm();
-        string appversion= PlayerPrefs.GetString("appversion");
-        form.AddField("version",appversion);
+        form.AddField("version",PlayerPrefs.GetString("appversion"));
         if (Application.platform == RuntimePlatform.IPhonePlayer) {
             platformInfo = "ios";
         }else if(Application.platform == RuntimePlatform.Android||Application.platform==RuntimePlatform.WindowsEditor){
@@ -680,8 +679,7 @@ public class HTTPStart : MonoBehaviour
     public IEnumerator Post_ScanLogin()
     {
         
-        string url;
-        url = String.Format("{0}/username/{1}/password/{2}/type/{3}.html",Localization.Get("wwwokloginpc"),Uri.EscapeDataString(PlayerPrefs.GetString("username")), Uri.EscapeDataString(PlayerPrefs.GetString("password")), ServerData.AccountType);
+        string url = String.Format("{0}/username/{1}/password/{2}/type/{3}.html",Localization.Get("wwwokloginpc"),Uri.EscapeDataString(PlayerPrefs.GetString("username")), Uri.EscapeDataString(PlayerPrefs.GetString("password")), ServerData.AccountType);
         Debug.Log (Localization.Get("wwwokloginpc"));
         WWW www=new WWW(url);
         yield return www;
