@@ -294,18 +294,18 @@ public class LoginServerBack : ServerAction
 
 
 
-    protected override void OnTest(NetPacket test)
+    protected override void OnHotImageList(NetPacket mNetPacket)
     {
-        base.OnTest(test);
+        base.OnHotImageList(mNetPacket);
 
-        if (test.hotimagelist == null)
+        if (mNetPacket.hotimagelist == null)
             return;
 
         ServerData.imagesData = new Dictionary<string, Image>();
 
-        for (int i = 0; i < test.hotimagelist.Count; i++)
+        for (int i = 0; i < mNetPacket.hotimagelist.Count; i++)
         {
-            JsonToImageData(test.hotimagelist[i].ToJson());
+            JsonToImageData(mNetPacket.hotimagelist[i].ToJson());
         }
 
         Debug.Log(ServerData.imagesData.Count);

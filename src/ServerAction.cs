@@ -79,7 +79,7 @@ public class ServerAction : MonoBehaviour
         Debug.Log("netPacket = " + netPacket.perfectmember);
         Debug.LogError("服务器返回消息 = 成功 = " + netPacket.status + "失败   = " + netPacket.error);
         OnHTTPMessageCallBack(netPacket, message);
-        OnTest(netPacket);
+        OnHotImageList(netPacket);
     }
     /// <param name="mNetPacket">Net packet.</param>
     protected virtual void OnHTTPMessageCallBack(NetPacket mNetPacket, string message = null)
@@ -88,7 +88,7 @@ public class ServerAction : MonoBehaviour
 
     }
 
-    protected virtual void OnTest(NetPacket mNetPacket)
+    protected virtual void OnHotImageList(NetPacket mNetPacket)
     {
 
     }
